@@ -1,0 +1,11 @@
+using System.IO;
+
+namespace QuaviTix.Models
+{
+    public class DownloadFileModel
+    {
+        public MemoryStream DownloadStream { get; set; }
+        public string Filename { get; set; }
+
+    }
+}

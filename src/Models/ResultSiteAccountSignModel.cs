@@ -1,0 +1,10 @@
+namespace QuaviTix.Models
+{
+    /// <summary>
+    /// Account signing state.
+    /// </summary>
+    public class ResultSiteAccountSignModel
+    {
+        public bool activated { get; set; }
+    }
+}
