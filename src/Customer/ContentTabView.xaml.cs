@@ -5,8 +5,9 @@ using QuaviTix.Models;
 using Prism.Commands;
 using Prism.Mvvm;
 using Syncfusion.ListView.XForms;
+using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
 using Xamarin.Forms;
-using AppChat.Helper;
+using MvvmHelpers;
 using Xamarin.Forms.Xaml;
 
 namespace QuaviTix.Customer
@@ -84,7 +85,7 @@ namespace QuaviTix.Customer
                     {
                         Items.Clear();
                     }
-                    Items.AddRange(result.Contents, -1, System.Collections.Specialized.NotifyCollectionChangedAction.Add);
+                    Items.AddRange(result.Contents, System.Collections.Specialized.NotifyCollectionChangedAction.Add);
                 }
             }
             catch (Exception e)

@@ -1,4 +1,4 @@
-using BaseEnum = QuaviTix.BaseEnum;
+using BaseEnum = QuaviTix.Models.BaseEnum;
 
 namespace QuaviTix.Models
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Prism.Mvvm;
-using Prism.Services;
 
 namespace QuaviTix.Models
 {

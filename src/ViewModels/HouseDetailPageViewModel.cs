@@ -4,7 +4,6 @@ using QuaviTix.Models;
 using Newtonsoft.Json.Linq;
 using Prism.Commands;
 using Prism.Navigation;
-using Prism.Services;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using QuaviTix.Views;
 using MvvmHelpers;
 using Prism.Commands;
 using Prism.Navigation;
-using Prism.Services;
 using Xamarin.Forms;
 
 namespace QuaviTix.ViewModels

@@ -8,7 +8,6 @@ using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Behaviors;
 using Prism.Navigation;
-using Prism.Services;
 using System.Linq;
 using QuaviTix.Helper;
 using QuaviTix.Models;

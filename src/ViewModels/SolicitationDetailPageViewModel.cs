@@ -1,7 +1,6 @@
 using System;
 using Acr.UserDialogs;
 using Prism.Commands;
-using Prism.Services;
 using Prism.Navigation;
 using QuaviTix.Models;
 using QuaviTix.Helper;

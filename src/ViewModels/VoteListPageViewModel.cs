@@ -6,7 +6,6 @@ using QuaviTix.Helper;
 using MvvmHelpers;
 using Prism.Commands;
 using Prism.Navigation;
-using Prism.Services;
 
 using QuaviTix.Models;
 using Xamarin.Forms;

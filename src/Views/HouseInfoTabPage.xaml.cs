@@ -1,4 +1,3 @@
-using QuaviTix.ViewModels.Customer;
 
 using Prism.Mvvm;
 using Syncfusion.ListView.XForms;

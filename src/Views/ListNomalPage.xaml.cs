@@ -1,4 +1,3 @@
-using QuaviTix.Service;
 using QuaviTix.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

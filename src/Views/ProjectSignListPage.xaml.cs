@@ -4,7 +4,6 @@ using Prism.Mvvm;
 using QuaviTix.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using QuaviTix.Common;
 using QuaviTix.Models;
 
 namespace QuaviTix.Views
