@@ -126,7 +126,10 @@ namespace Phone
                 case "pull":
                     var pulled = Target<View>(arg);
                     if (pulled is SfPullToRefresh pullToRefresh)
+                    {
                         pullToRefresh.Pull();
+                        (pullToRefresh.PullableContent as SfListView)?.Refresh();
+                    }
                     else
                         ((ListView)pulled).BeginRefresh();
                     break;
@@ -284,7 +287,14 @@ namespace Phone
             var prefix = tap != null ? $"[{Number((element, tap))}] " : "";
             if (tap != null && IsPlain(element))
             {
-                sb.AppendLine(indent + prefix + (Texts(element) is var text && text.Length > 0 ? text : "(tap)"));
+                sb.AppendLine(indent + prefix + (Texts(element) is var text && text.Length > 0 ? text : element is Image ? "(image)" : "(tap)"));
+                return;
+            }
+            if (element is StackLayout row && row.Orientation == StackOrientation.Horizontal && IsPlain(row))
+            {
+                var line = string.Join(" ", row.Children.Select(Texts).Where(t => t.Length > 0));
+                if (line.Length > 0)
+                    sb.AppendLine(indent + line);
                 return;
             }
             switch (element)

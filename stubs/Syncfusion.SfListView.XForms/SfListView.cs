@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -11,6 +12,7 @@ namespace Syncfusion.ListView.XForms
     public class ItemTappedEventArgs : EventArgs
     {
         public object ItemData { get; set; }
+        public object Item => ItemData;
     }
 
     public delegate void ItemTappedEventHandler(object sender, ItemTappedEventArgs e);
@@ -40,13 +42,18 @@ namespace Syncfusion.ListView.XForms
         public ICommand TapCommand { get => (ICommand)GetValue(TapCommandProperty); set => SetValue(TapCommandProperty, value); }
         public ICommand LoadMoreCommand { get => (ICommand)GetValue(LoadMoreCommandProperty); set => SetValue(LoadMoreCommandProperty, value); }
         public bool IsBusy { get => (bool)GetValue(IsBusyProperty); set => SetValue(IsBusyProperty, value); }
-        public DataTemplate ItemTemplate { get; set; }
+        public DataTemplate ItemTemplate { get => _itemTemplate; set { _itemTemplate = value; OnCollectionChanged(this, null); } }
+        public View Header { get; set; }
         public LoadMoreOption LoadMoreOption { get; set; }
         public AutoFitMode AutoFitMode { get; set; }
         public double ItemSize { get; set; }
         public Thickness ItemSpacing { get; set; }
 
+        DataTemplate _itemTemplate;
+
         public event ItemTappedEventHandler ItemTapped;
+        public event EventHandler<ItemTappedEventArgs> ItemAppearing;
+        public event EventHandler Refreshing;
 
         void OnItemsSourceChanged(INotifyCollectionChanged oldItems, INotifyCollectionChanged newItems)
         {
@@ -60,6 +67,8 @@ namespace Syncfusion.ListView.XForms
         void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             Children.Clear();
+            if (Header != null)
+                Children.Add(Header);
             if (ItemsSource == null || ItemTemplate == null)
                 return;
             foreach (var item in ItemsSource)
@@ -83,10 +92,18 @@ namespace Syncfusion.ListView.XForms
         }
 
         /// <summary>
+        /// The list was pulled down.
+        /// </summary>
+        public void Refresh() => Refreshing?.Invoke(this, EventArgs.Empty);
+
+        /// <summary>
         /// The list was scrolled to its end: it asks for the next rows.
         /// </summary>
         public void LoadMore()
         {
+            var last = ItemsSource?.Cast<object>().LastOrDefault();
+            if (last != null)
+                ItemAppearing?.Invoke(this, new ItemTappedEventArgs { ItemData = last });
             if (LoadMoreCommand != null && LoadMoreCommand.CanExecute(this))
                 LoadMoreCommand.Execute(this);
         }
