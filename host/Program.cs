@@ -17,6 +17,7 @@ namespace QuaviTix.Host
         {
             Console.OutputEncoding = System.Text.Encoding.UTF8;
             Start(Console.Out);
+            Handset.Loop.Invoke(() => new App());
             Handset.Screen.Run(Console.In);
         }
 
@@ -25,7 +26,6 @@ namespace QuaviTix.Host
             Handset.Start(output);
             DependencyService.Register<IFileHelper, FileHelper>();
             DependencyService.Register<ICommonHelper, CommonHelper>();
-            Handset.Loop.Invoke(() => new App());
         }
     }
 

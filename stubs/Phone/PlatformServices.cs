@@ -62,7 +62,7 @@ namespace Phone
             return await client.GetStreamAsync(uri, cancellationToken);
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public IIsolatedStorageFile GetUserStoreForApplication() => new Store();
 
         public void OpenUriAction(Uri uri) => _notice("open: " + uri);
 
@@ -79,6 +79,26 @@ namespace Phone
         public void QuitApplication() => Environment.Exit(0);
 
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(100, 20));
+
+        /// <summary>The app's own files, in a folder under the machine's temporary folder.</summary>
+        class Store : IIsolatedStorageFile
+        {
+            static readonly string Root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "quavitix-phone")).FullName;
+
+            static string Full(string path) => Path.Combine(Root, path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+        }
 
         class LoopTicker : Ticker
         {

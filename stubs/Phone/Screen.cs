@@ -290,9 +290,9 @@ namespace Phone
                 sb.AppendLine(indent + prefix + (Texts(element) is var text && text.Length > 0 ? text : element is Image ? "(image)" : "(tap)"));
                 return;
             }
-            if (element is StackLayout row && row.Orientation == StackOrientation.Horizontal && IsPlain(row))
+            if (element is StackLayout stack && stack.Orientation == StackOrientation.Horizontal && IsPlain(stack))
             {
-                var line = string.Join(" ", row.Children.Select(Texts).Where(t => t.Length > 0));
+                var line = string.Join(" ", stack.Children.Select(Texts).Where(t => t.Length > 0));
                 if (line.Length > 0)
                     sb.AppendLine(indent + line);
                 return;

@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Acr.UserDialogs;
+using Microsoft.AspNetCore.Builder;
+using Phone;
+using Rg.Plugins.Popup.Services;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace QuaviTix.Tests
+{
+    /// <summary>
+    /// A resident's run: a fresh server stand-in on a free loopback port, a fresh data folder, and
+    /// the app started by the host on the phone stand-in, driven through its screen.
+    /// </summary>
+    public sealed class Phone : IDisposable
+    {
+        static readonly StringWriter ServerConsole = new StringWriter();
+        static readonly StringWriter Screen = new StringWriter();
+        readonly WebApplication _server;
+
+        static Phone()
+        {
+            Console.SetOut(TextWriter.Synchronized(ServerConsole));
+            Host.Program.Start(TextWriter.Synchronized(Screen));
+        }
+
+        public Phone(string signedIn = null)
+        {
+            _server = Server.Api.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            _server.StartAsync().Wait();
+            Global.HOST = _server.Urls.First() + "/api/";
+            Global.SelectedAccount = null;
+            Global.SelectedProject = null;
+            lock (UserDialogs.Instance.Open)
+                UserDialogs.Instance.Open.Clear();
+            PopupNavigation.Instance.PopupStack.Clear();
+            Environment.SetEnvironmentVariable("QUAVITIX_DATA", Directory.CreateTempSubdirectory("quavitix").FullName);
+            Handset.Loop.Invoke(() => new App());
+            Do("wait 登录");
+            if (signedIn != null)
+            {
+                Do("type 1 " + signedIn);
+                Do("type 2 123456");
+                Do("type 3 " + Captcha());
+                Do("tap 5");
+                Assert.Contains("发现新版本", Do("wait 发现新版本"));
+                Do("answer 1");
+            }
+        }
+
+        /// <summary>One command on the screen, and the screen after it.</summary>
+        public string Do(string command) => Handset.Screen.Command(command);
+
+        static int _captchasSeen;
+
+        /// <summary>The code of the next captcha that the server prints.</summary>
+        public static string Captcha()
+        {
+            var until = DateTime.Now.AddSeconds(15);
+            MatchCollection printed;
+            while ((printed = Regex.Matches(ServerConsole.ToString(), @"captcha \S+ (\d+)")).Count <= _captchasSeen && DateTime.Now < until)
+                System.Threading.Thread.Sleep(50);
+            _captchasSeen = printed.Count;
+            return printed.Last().Groups[1].Value;
+        }
+
+        /// <summary>The number that the screen puts before a line holding text.</summary>
+        public static string N(string screen, string text) =>
+            Regex.Match(screen.Split('\n').First(l => l.Contains(text)), @"\[(\d+)\]").Groups[1].Value;
+
+        public void Dispose() => _server.StopAsync().Wait();
+    }
+}
