@@ -53,10 +53,10 @@ namespace Phone
         /// <summary>Reads commands until quit or the end of input.</summary>
         public void Run(TextReader input)
         {
-            _out.WriteLine(Command("show"));
+            _out.WriteLine(Render(Command("show")));
             string line;
             while ((line = input.ReadLine()) != null && line.Trim() != "quit")
-                _out.WriteLine(Command(line));
+                _out.WriteLine(Render(Command(line)));
         }
 
         /// <summary>Carries out one command and answers the screen after it.</summary>
@@ -70,7 +70,7 @@ namespace Phone
                 string screen;
                 while (!(screen = _loop.Invoke(Render)).Contains(arg) && !NoticesContain(arg) && DateTime.Now < until)
                     Thread.Sleep(100);
-                return screen;
+                return Notices() + screen;
             }
             lock (_notices)
                 _notices.Clear();
@@ -83,13 +83,22 @@ namespace Phone
                 return "! " + e.Message;
             }
             Thread.Sleep(300);
-            return _loop.Invoke(Render);
+            return Notices() + _loop.Invoke(Render);
         }
+
+        /// <summary>The screen part of a command's answer; its notices were printed as they came.</summary>
+        static string Render(string answer) => answer.Substring(Math.Max(0, answer.IndexOf("====")));
 
         bool NoticesContain(string text)
         {
             lock (_notices)
                 return _notices.Any(n => n.Contains(text));
+        }
+
+        string Notices()
+        {
+            lock (_notices)
+                return string.Concat(_notices.Select(n => n + "\n"));
         }
 
         T Target<T>(string number) where T : class

@@ -57,15 +57,16 @@ namespace QuaviTix.Tests
 
         static int _captchasSeen;
 
-        /// <summary>The code of the next captcha that the server prints.</summary>
+        /// <summary>The code of the newest captcha, once the server has printed a new one.</summary>
         public static string Captcha()
         {
             var until = DateTime.Now.AddSeconds(15);
-            MatchCollection printed;
-            while ((printed = Regex.Matches(ServerConsole.ToString(), @"captcha \S+ (\d+)")).Count <= _captchasSeen && DateTime.Now < until)
+            int Printed() => Regex.Matches(ServerConsole.ToString(), @"captcha \S+ \d+").Count;
+            while (Printed() <= _captchasSeen && DateTime.Now < until)
                 System.Threading.Thread.Sleep(50);
-            _captchasSeen = printed.Count;
-            return printed.Last().Groups[1].Value;
+            System.Threading.Thread.Sleep(300);
+            _captchasSeen = Printed();
+            return Regex.Matches(ServerConsole.ToString(), @"captcha \S+ (\d+)").Last().Groups[1].Value;
         }
 
         /// <summary>The number that the screen puts before a line holding text.</summary>
