@@ -269,7 +269,7 @@ namespace Phone
                 var dialog = UserDialogs.Instance.Open.LastOrDefault();
                 if (dialog != null)
                 {
-                    sb.AppendLine($"---- {dialog.Title} ----");
+                    sb.AppendLine($"---- {dialog.Title?.Replace("\n", " / ")} ----");
                     if (dialog.Message != null && dialog.Message != dialog.Title)
                         sb.AppendLine(dialog.Message);
                     for (var i = 0; i < dialog.Options.Count; i++)

@@ -71,5 +71,120 @@ namespace QuaviTix.Tests
                 Assert.Contains("河畔家园房源公布", phone.Do("wait 河畔家园"));
             }
         }
+
+        [Fact]
+        public void HomeToolbarChoosesAnotherProjectAndHomeReloads()
+        {
+            using (var phone = new Phone("zhangsan"))
+            {
+                var screen = phone.Do("tap " + N(phone.Do("show"), "toolbar: 征收基地"));
+                screen = phone.Do("wait 示例河片区");
+                phone.Do("pick " + N(screen, "picker") + " 1");
+                phone.Do("tap " + N(screen, "保存"));
+                screen = phone.Do("wait 河畔家园房源公布");
+                Assert.Contains("*首页", screen);
+                Assert.Contains("河畔家园房源公布", screen);
+            }
+        }
+
+        [Fact]
+        public void HomeSwitchesProjectAndOpensEachKindOfUpdate()
+        {
+            using (var phone = new Phone("zhangsan"))
+            {
+                var screen = phone.Do("show");
+                Assert.Contains("补偿方案", screen);
+                Assert.Contains("carousel 1/4", screen);
+                screen = phone.Do("swipe " + N(screen, "carousel 1/2") + " 1");
+                screen = phone.Do("wait 河畔家园房源公布");
+                Assert.Contains("示例河片区棚户区改造项目", screen);
+                Assert.DoesNotContain("滨河安置小区房源公布", screen);
+                screen = phone.Do("tap " + N(screen, "示例河片区棚户区改造项目"));
+                Assert.Contains("棚户区改造", phone.Do("wait 棚户区改造"));
+                phone.Do("back");
+                screen = phone.Do("tap " + N(phone.Do("show"), "河畔家园房源公布"));
+                Assert.Contains("河畔家园", phone.Do("wait 临近地铁站"));
+                phone.Do("back");
+                screen = phone.Do("tap " + N(phone.Do("show"), "示例河片区房屋征收公告"));
+                Assert.Contains("访问次数", phone.Do("wait 访问次数"));
+                phone.Do("back");
+                screen = phone.Do("swipe " + N(phone.Do("show"), "carousel 2/2") + " 0");
+                screen = phone.Do("tap " + N(phone.Do("wait 滨河安置小区房源公布"), "示例路东段旧城改造项目概况"));
+                Assert.Contains("王建国", phone.Do("wait 王建国"));
+                phone.Do("back");
+                screen = phone.Do("tap " + N(phone.Do("show"), "示例路东段补偿方案征求意见 |"));
+                Assert.Contains("请对补偿方案提出意见", phone.Do("wait 请对补偿方案提出意见"));
+            }
+        }
+
+        [Fact]
+        public void ChannelListPagesRefreshesAndShowsBanners()
+        {
+            using (var phone = new Phone("zhangsan"))
+            {
+                var screen = phone.Do("swipe " + N(phone.Do("show"), "carousel 1/4") + " 1");
+                phone.Do("tap " + N(screen, "征收动态"));
+                screen = phone.Do("wait 第7号");
+                Assert.Contains("carousel 1/2", screen);
+                Assert.DoesNotContain("第6号", screen);
+                screen = phone.Do("end " + N(screen, "list"));
+                Assert.Contains("第1号", phone.Do("wait 第1号"));
+                screen = phone.Do("pull " + N(screen, "list"));
+                screen = phone.Do("wait 第7号");
+                Assert.DoesNotContain("第6号", screen);
+                screen = phone.Do("tap " + N(screen, "第25号"));
+                Assert.Contains("第25号的正文", phone.Do("wait 正文"));
+            }
+        }
+
+        [Fact]
+        public void GatedChannelOffersAnUnboundResidentTheBinding()
+        {
+            using (var phone = new Phone("lisi"))
+            {
+                var screen = phone.Do("swipe " + N(phone.Do("show"), "carousel 1/4") + " 1");
+                screen = phone.Do("tap " + N(screen, "补偿结果"));
+                Assert.Contains("需要去绑定身份证吗", screen);
+                Assert.DoesNotContain("第一批补偿结果公示", screen);
+                Assert.Contains("我的设置", phone.Do("answer 0"));
+            }
+        }
+
+        [Fact]
+        public void ChannelTabsListTheirSubChannelsAndOpenTheArticle()
+        {
+            using (var phone = new Phone("zhangsan"))
+            {
+                var screen = phone.Do("tap " + N(phone.Do("show"), "政策法规"));
+                Assert.Contains("省级房屋征收政策汇编", phone.Do("wait 省级房屋征收政策汇编"));
+                screen = phone.Do("tap " + N(screen, "政策解读"));
+                screen = phone.Do("wait 补偿方案政策解读");
+                Assert.DoesNotContain("省级房屋征收政策汇编", screen);
+                phone.Do("tap " + N(screen, "补偿方案政策解读"));
+                Assert.Contains("补偿方案政策解读的正文", phone.Do("wait 正文"));
+            }
+        }
+
+        [Fact]
+        public void ArticleOpensItsPdfDownloadsOtherFilesAndTakesAComment()
+        {
+            using (var phone = new Phone("zhangsan"))
+            {
+                var screen = phone.Do("tap " + N(phone.Do("show"), "国有土地上房屋征收与补偿条例"));
+                screen = phone.Do("wait 访问次数");
+                Assert.Contains("国有土地上房屋征收与补偿条例的正文", screen);
+                screen = phone.Do("tap " + N(screen, "toolbar: 附件"));
+                Assert.Contains("toast: 文件下载成功", phone.Do("tap " + N(screen, "form.doc")));
+                screen = phone.Do("tap " + N(phone.Do("show"), "toolbar: 附件"));
+                phone.Do("tap " + N(screen, "plan.pdf"));
+                Assert.Contains("pdf: 591 bytes, starts %PDF", phone.Do("wait pdf: 591"));
+                phone.Do("back");
+                screen = phone.Do("tap " + N(phone.Do("show"), "toolbar: 评论"));
+                Assert.Contains("toast: 请输入内容", phone.Do("tap " + N(screen, "toolbar: 提交")));
+                phone.Do("type " + N(screen, "editor") + " 补偿标准是否包含装修");
+                Assert.Contains("toast: 提交成功", phone.Do("tap " + N(screen, "toolbar: 提交")));
+                Assert.Contains("访问次数", phone.Do("show"));
+            }
+        }
     }
 }

@@ -53,7 +53,7 @@ namespace QuaviTix.Tests
         }
 
         /// <summary>One command on the screen, and the screen after it.</summary>
-        public string Do(string command) => Handset.Screen.Command(command);
+        public string Do(string command) { var t = DateTime.Now; var r = Handset.Screen.Command(command); if ((DateTime.Now - t).TotalSeconds > 2) File.AppendAllText("/tmp/slow.log", command + " " + (DateTime.Now - t).TotalSeconds + "\n"); return r; }
 
         static int _captchasSeen;
 
