@@ -370,7 +370,7 @@ namespace Phone
                         if (row == null)
                             sb.AppendLine($"{indent}  [{rowNumber}] {(cell as TextCell)?.Text}");
                         else if (IsPlain(row))
-                            sb.AppendLine($"{indent}  [{rowNumber}] {Texts(row)}");
+                            sb.AppendLine($"{indent}  [{rowNumber}] {(Texts(row) is var text && text.Length > 0 ? text : "(image)")}");
                         else
                         {
                             sb.AppendLine($"{indent}  [{rowNumber}] row");

@@ -186,5 +186,78 @@ namespace QuaviTix.Tests
                 Assert.Contains("访问次数", phone.Do("show"));
             }
         }
+
+        [Fact]
+        public void ProjectOverviewListsProjectsAndPlansAndOpensAProject()
+        {
+            using (var phone = new Phone("zhangsan"))
+            {
+                phone.Do("tap " + N(phone.Do("show"), "项目概况"));
+                var screen = phone.Do("wait 示例河片区棚户区改造项目");
+                Assert.Contains("示例路东段旧城改造项目", screen);
+                screen = phone.Do("pull " + N(screen, "pull to refresh"));
+                Assert.Contains("2027年旧城改造计划", phone.Do("tap " + N(screen, "规划与计划")));
+                screen = phone.Do("tap " + N(phone.Do("show"), "项目概况"));
+                phone.Do("tap " + N(screen, "示例河片区棚户区改造项目"));
+                screen = phone.Do("wait 李明");
+                Assert.Contains("项目类型：棚户区改造", screen);
+                Assert.Contains("实施单位：示例河片区指挥部", screen);
+                Assert.Contains("负责人：李明", screen);
+            }
+        }
+
+        [Fact]
+        public void SigningResultsListProjectsAndOpenOne()
+        {
+            using (var phone = new Phone("zhangsan"))
+            {
+                phone.Do("tap " + N(phone.Do("swipe " + N(phone.Do("show"), "carousel 1/4") + " 2"), "签约结果"));
+                var screen = phone.Do("wait 签约进度");
+                Assert.Contains("签约进度：65.6%", screen);
+                phone.Do("tap " + N(screen, "签约进度：26.7%"));
+                Assert.Contains("负责人：李明", phone.Do("wait 李明"));
+            }
+        }
+
+        [Fact]
+        public void HousingSourcesListHousesAndRentalsAndOpenAHouse()
+        {
+            using (var phone = new Phone("zhangsan"))
+            {
+                phone.Do("tap " + N(phone.Do("swipe " + N(phone.Do("show"), "carousel 1/4") + " 2"), "房源信息"));
+                var screen = phone.Do("wait 滨河安置小区");
+                Assert.Contains("滨河小区社会租赁房源", phone.Do("tap " + N(screen, "社会租赁出售房源信息")));
+                screen = phone.Do("tap " + N(phone.Do("show"), "房源信息"));
+                phone.Do("tap " + N(screen, "滨河安置小区 |"));
+                Assert.Contains("示例路以北", phone.Do("wait 示例路以北"));
+            }
+        }
+
+        [Fact]
+        public void HouseDetailShowsPhotosBuildingsAndRooms()
+        {
+            using (var phone = new Phone("zhangsan"))
+            {
+                phone.Do("tap " + N(phone.Do("show"), "滨河安置小区房源公布"));
+                var screen = phone.Do("wait 示例路以北");
+                Assert.Contains("学校", phone.Do("tap " + N(screen, "周边配套")));
+                screen = phone.Do("tap " + N(phone.Do("show"), "房型示意"));
+                screen = phone.Do("tap " + N(screen, "(image)"));
+                Assert.Contains("files/room-a.jpg", screen);
+                Assert.Contains("files/room-b.jpg A户型", screen);
+                phone.Do("back");
+                screen = phone.Do("tap " + N(phone.Do("show"), "选房结果"));
+                Assert.Contains("1单元", screen);
+                screen = phone.Do("tap " + N(screen, "201"));
+                Assert.Contains("选房人：赵六,赵七", screen);
+                Assert.Contains("房屋面积：89.5平方米", screen);
+                phone.Do("answer 0");
+                screen = phone.Do("tap " + N(phone.Do("show"), "1栋"));
+                phone.Do("tap " + N(screen, "2栋"));
+                screen = phone.Do("wait 301");
+                Assert.DoesNotContain("201", screen);
+                Assert.Contains("选房人：钱八", phone.Do("tap " + N(screen, "301")));
+            }
+        }
     }
 }

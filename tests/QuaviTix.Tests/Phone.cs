@@ -69,9 +69,20 @@ namespace QuaviTix.Tests
             return Regex.Matches(ServerConsole.ToString(), @"captcha \S+ (\d+)").Last().Groups[1].Value;
         }
 
-        /// <summary>The number that the screen puts before a line holding text.</summary>
-        public static string N(string screen, string text) =>
-            Regex.Match(screen.Split('\n').First(l => l.Contains(text)), @"\[(\d+)\]").Groups[1].Value;
+        /// <summary>The number of a line that is the text, else the last number before the text.</summary>
+        public static string N(string screen, string text)
+        {
+            var whole = Regex.Match(screen, @"^\s*\[(\d+)\] " + Regex.Escape(text) + "\r?$", RegexOptions.Multiline);
+            if (whole.Success)
+                return whole.Groups[1].Value;
+            foreach (var line in screen.Split('\n').Where(l => l.Contains(text)))
+            {
+                var number = Regex.Matches(line.Substring(0, line.IndexOf(text)), @"\[(\d+)\]").LastOrDefault();
+                if (number != null)
+                    return number.Groups[1].Value;
+            }
+            throw new ArgumentException($"{text} is not on the screen:\n{screen}");
+        }
 
         public void Dispose() => _server.StopAsync().Wait();
     }
