@@ -296,7 +296,7 @@ namespace Phone
             var prefix = tap != null ? $"[{Number((element, tap))}] " : "";
             if (tap != null && IsPlain(element))
             {
-                sb.AppendLine(indent + prefix + (Texts(element) is var text && text.Length > 0 ? text : element is Image ? "(image)" : "(tap)"));
+                sb.AppendLine(indent + prefix + (Texts(element) is var text && text.Length > 0 ? text : element is Image image ? $"(image{((image.Source as UriImageSource)?.Uri is Uri uri ? " " + uri : "")})" : "(tap)"));
                 return;
             }
             if (element is StackLayout stack && stack.Orientation == StackOrientation.Horizontal && IsPlain(stack))

@@ -18,9 +18,10 @@ namespace QuaviTix.Server
         {
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
             builder.Logging.ClearProviders();
-            var app = builder.Build();
             var root = AppContext.BaseDirectory;
             var data = JsonNode.Parse(File.ReadAllText(Path.Combine(root, "seed.json"))).AsObject();
+            builder.Services.AddSingleton(data);
+            var app = builder.Build();
             var captcha = new Captcha();
             var uploads = new Dictionary<string, byte[]>();
             var gate = new object();

@@ -52,8 +52,13 @@ namespace QuaviTix.Tests
             }
         }
 
+        /// <summary>The server's data, as a reviewer on the server side sees it.</summary>
+        public System.Text.Json.Nodes.JsonObject Account(string nickname) =>
+            ((System.Text.Json.Nodes.JsonObject)_server.Services.GetService(typeof(System.Text.Json.Nodes.JsonObject)))["accounts"].AsArray()
+                .Single(a => (string)a["nickname"] == nickname).AsObject();
+
         /// <summary>One command on the screen, and the screen after it.</summary>
-        public string Do(string command) { var t = DateTime.Now; var r = Handset.Screen.Command(command); if ((DateTime.Now - t).TotalSeconds > 2) File.AppendAllText("/tmp/slow.log", command + " " + (DateTime.Now - t).TotalSeconds + "\n"); return r; }
+        public string Do(string command) => Handset.Screen.Command(command);
 
         static int _captchasSeen;
 
