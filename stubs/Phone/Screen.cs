@@ -80,7 +80,7 @@ namespace Phone
             }
             catch (Exception e)
             {
-                return "! " + e.Message;
+                return "! " + e.Message + "\n";
             }
             Thread.Sleep(300);
             return Notices() + _loop.Invoke(Render);
@@ -296,7 +296,7 @@ namespace Phone
             var prefix = tap != null ? $"[{Number((element, tap))}] " : "";
             if (tap != null && IsPlain(element))
             {
-                sb.AppendLine(indent + prefix + (Texts(element) is var text && text.Length > 0 ? text : element is Image image ? $"(image{((image.Source as UriImageSource)?.Uri is Uri uri ? " " + uri : "")})" : "(tap)"));
+                sb.AppendLine(indent + prefix + (Texts(element) is var text && text.Length > 0 ? text : ImageText(element) ?? "(tap)"));
                 return;
             }
             if (element is StackLayout stack && stack.Orientation == StackOrientation.Horizontal && IsPlain(stack))
@@ -370,7 +370,7 @@ namespace Phone
                         if (row == null)
                             sb.AppendLine($"{indent}  [{rowNumber}] {(cell as TextCell)?.Text}");
                         else if (IsPlain(row))
-                            sb.AppendLine($"{indent}  [{rowNumber}] {(Texts(row) is var text && text.Length > 0 ? text : "(image)")}");
+                            sb.AppendLine($"{indent}  [{rowNumber}] {(Texts(row) is var text && text.Length > 0 ? text : ImageText(row))}");
                         else
                         {
                             sb.AppendLine($"{indent}  [{rowNumber}] row");
@@ -424,6 +424,15 @@ namespace Phone
                 default:
                     return false;
             }
+        }
+
+        /// <summary>The first picture in a view, with its address when it has one.</summary>
+        static string ImageText(Element element)
+        {
+            var image = element as Image ?? (element as IElementController)?.LogicalChildren.Select(ImageText).FirstOrDefault(t => t != null) as object;
+            if (image is string text)
+                return text;
+            return image is Image picture ? $"(image{((picture.Source as UriImageSource)?.Uri is Uri uri ? " " + uri : "")})" : null;
         }
 
         static string Texts(Element element)
