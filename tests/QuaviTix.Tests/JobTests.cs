@@ -132,6 +132,7 @@ namespace QuaviTix.Tests
                 Assert.DoesNotContain("第6号", screen);
                 screen = phone.Do("end " + N(screen, "list"));
                 Assert.Contains("第1号", phone.Do("wait 第1号"));
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(phone.Do("end " + N(screen, "list")), "第1号"));
                 screen = phone.Do("pull " + N(screen, "list"));
                 screen = phone.Do("wait 第7号");
                 Assert.DoesNotContain("第6号", screen);
