@@ -246,7 +246,7 @@ namespace QuaviTix.Tests
                 var screen = phone.Do("wait 示例路以北");
                 Assert.Contains("学校", phone.Do("tap " + N(screen, "周边配套")));
                 screen = phone.Do("tap " + N(phone.Do("show"), "房型示意"));
-                screen = phone.Do("tap " + N(screen, "(image)"));
+                screen = phone.Do("tap " + N(screen, "room-a.jpg"));
                 Assert.Contains("files/room-a.jpg", screen);
                 Assert.Contains("files/room-b.jpg A户型", screen);
                 phone.Do("back");
