@@ -178,7 +178,8 @@ namespace QuaviTix.Tests
                 screen = phone.Do("wait 访问次数");
                 Assert.Contains("国有土地上房屋征收与补偿条例的正文", screen);
                 screen = phone.Do("tap " + N(screen, "toolbar: 附件"));
-                Assert.Contains("toast: 文件下载成功", phone.Do("tap " + N(screen, "form.doc")));
+                phone.Do("tap " + N(screen, "form.doc"));
+                Assert.Contains("toast: 文件下载成功", phone.Do("wait 文件下载成功"));
                 screen = phone.Do("tap " + N(phone.Do("show"), "toolbar: 附件"));
                 phone.Do("tap " + N(screen, "plan.pdf"));
                 Assert.Contains("pdf: 591 bytes, starts %PDF", phone.Do("wait pdf: 591"));
@@ -186,8 +187,8 @@ namespace QuaviTix.Tests
                 screen = phone.Do("tap " + N(phone.Do("show"), "toolbar: 评论"));
                 Assert.Contains("toast: 请输入内容", phone.Do("tap " + N(screen, "toolbar: 提交")));
                 phone.Do("type " + N(screen, "editor") + " 补偿标准是否包含装修");
-                Assert.Contains("toast: 提交成功", phone.Do("tap " + N(screen, "toolbar: 提交")));
-                Assert.Contains("访问次数", phone.Do("show"));
+                phone.Do("tap " + N(screen, "toolbar: 提交"));
+                Assert.Contains("toast: 提交成功", phone.Do("wait 访问次数"));
             }
         }
 
@@ -200,7 +201,8 @@ namespace QuaviTix.Tests
                 var screen = phone.Do("wait 示例河片区棚户区改造项目");
                 Assert.Contains("示例路东段旧城改造项目", screen);
                 screen = phone.Do("pull " + N(screen, "pull to refresh"));
-                Assert.Contains("2027年旧城改造计划", phone.Do("tap " + N(screen, "规划与计划")));
+                phone.Do("tap " + N(screen, "规划与计划"));
+                Assert.Contains("2027年旧城改造计划", phone.Do("wait 2027年旧城改造计划"));
                 screen = phone.Do("tap " + N(phone.Do("show"), "项目概况"));
                 phone.Do("tap " + N(screen, "示例河片区棚户区改造项目"));
                 screen = phone.Do("wait 李明");
@@ -230,7 +232,8 @@ namespace QuaviTix.Tests
             {
                 phone.Do("tap " + N(phone.Do("swipe " + N(phone.Do("show"), "carousel 1/4") + " 2"), "房源信息"));
                 var screen = phone.Do("wait 滨河安置小区");
-                Assert.Contains("滨河小区社会租赁房源", phone.Do("tap " + N(screen, "社会租赁出售房源信息")));
+                phone.Do("tap " + N(screen, "社会租赁出售房源信息"));
+                Assert.Contains("滨河小区社会租赁房源", phone.Do("wait 滨河小区社会租赁房源"));
                 screen = phone.Do("tap " + N(phone.Do("show"), "房源信息"));
                 phone.Do("tap " + N(screen, "滨河安置小区 |"));
                 Assert.Contains("示例路以北", phone.Do("wait 示例路以北"));
@@ -276,7 +279,8 @@ namespace QuaviTix.Tests
                 Assert.Contains("toast: 请将内容及验证码输入完整", phone.Do("tap " + N(screen, "提交")));
                 phone.Do("type " + N(screen, "editor") + " 希望增加过渡费");
                 phone.Do("type " + N(screen, "(请输入验证码)") + " " + Captcha());
-                Assert.Contains("toast: 提交成功", phone.Do("tap " + N(screen, "提交")));
+                phone.Do("tap " + N(screen, "提交"));
+                Assert.Contains("toast: 提交成功", phone.Do("wait 提交成功"));
                 phone.Do("tap " + N(screen, "toolbar: 网友留言"));
                 screen = phone.Do("wait 希望增加过渡费");
                 Assert.Contains("张**", screen);
@@ -312,7 +316,8 @@ namespace QuaviTix.Tests
                 Assert.Contains("补偿方案政策解读", screen);
                 Assert.Contains("政策解读", screen);
                 phone.Do("type " + N(screen, "search:") + " 找不到的词");
-                Assert.Contains("暂时没有数据", phone.Do("tap " + N(screen, "search:")));
+                phone.Do("tap " + N(screen, "search:"));
+                Assert.Contains("暂时没有数据", phone.Do("wait 暂时没有数据"));
                 phone.Do("pick " + N(screen, "picker 类别") + " 1");
                 phone.Do("type " + N(screen, "search:") + " 示例河");
                 screen = phone.Do("tap " + N(screen, "search:"));
@@ -326,15 +331,15 @@ namespace QuaviTix.Tests
         {
             using (var phone = new Phone("zhangsan"))
             {
-                var screen = phone.Do("tap 2");
-                Assert.Contains("第25号", screen);
+                phone.Do("tap 2");
+                var screen = phone.Do("wait 第25号");
                 Assert.DoesNotContain("第5号", screen);
                 phone.Do("end " + N(screen, "list"));
                 Assert.Contains("第1号", phone.Do("wait 第1号"));
-                screen = phone.Do("tap " + N(screen, "评估公告"));
-                Assert.Contains("示例路东段房屋评估结果公告", screen);
-                screen = phone.Do("tap " + N(screen, "补偿公告"));
-                phone.Do("tap " + N(screen, "示例路东段补偿结果公告"));
+                phone.Do("tap " + N(screen, "评估公告"));
+                Assert.Contains("示例路东段房屋评估结果公告", phone.Do("wait 示例路东段房屋评估结果公告"));
+                phone.Do("tap " + N(screen, "补偿公告"));
+                phone.Do("tap " + N(phone.Do("wait 示例路东段补偿结果公告"), "示例路东段补偿结果公告"));
                 Assert.Contains("示例路东段补偿结果公告的正文", phone.Do("wait 正文"));
             }
         }
@@ -376,8 +381,10 @@ namespace QuaviTix.Tests
                 phone.Do("tap " + N(screen, "(image)"));
                 Assert.Contains("toast: 请输入内容", phone.Do("tap " + N(screen, "toolbar: 完成")));
                 phone.Do("type " + N(screen, "editor") + " 13911112222");
-                Assert.Contains("toast: 保存成功", phone.Do("tap " + N(screen, "toolbar: 完成")));
-                Assert.Contains("13911112222", phone.Do("wait 我的"));
+                phone.Do("tap " + N(screen, "toolbar: 完成"));
+                screen = phone.Do("wait 我的");
+                Assert.Contains("toast: 保存成功", screen);
+                Assert.Contains("13911112222", screen);
                 Assert.Equal("13911112222", (string)phone.Account("zhangsan")["phone"]);
                 Assert.Equal("13911112222", Global.SelectedAccount.phone);
             }
@@ -430,7 +437,8 @@ namespace QuaviTix.Tests
                 screen = phone.Do("wait 补偿款何时发放");
                 Assert.Contains("toast: 请输入内容", phone.Do("tap " + N(phone.Do("tap " + N(screen, "toolbar: 反馈")), "toolbar: 提交")));
                 phone.Do("type " + N(phone.Do("show"), "editor") + " 过渡期的租房补贴标准是多少，怎样申领");
-                Assert.Contains("toast: 提交成功", phone.Do("tap " + N(phone.Do("show"), "toolbar: 提交")));
+                phone.Do("tap " + N(phone.Do("show"), "toolbar: 提交"));
+                Assert.Contains("toast: 提交成功", phone.Do("wait 补偿款何时发放"));
                 phone.Do("pull " + N(phone.Do("show"), "list"));
                 screen = phone.Do("wait 过渡期的租房补贴标准是多少，怎");
                 phone.Do("tap " + N(screen, "补偿款何时发放"));
@@ -448,6 +456,7 @@ namespace QuaviTix.Tests
                 var screen = phone.Do("tap " + N(phone.Do("wait 访问次数"), "toolbar: 评论"));
                 phone.Do("type " + N(screen, "editor") + " 补偿标准是否包含装修");
                 phone.Do("tap " + N(screen, "toolbar: 提交"));
+                phone.Do("wait 访问次数");
                 phone.Do("back");
                 screen = phone.Do("tap " + N(phone.Do("tap 5"), "我的互动"));
                 screen = phone.Do("tap " + N(screen, "我的评论"));
@@ -463,15 +472,17 @@ namespace QuaviTix.Tests
         {
             using (var phone = new Phone("zhangsan"))
             {
-                var screen = phone.Do("tap " + N(phone.Do("tap 5"), "版本更新"));
-                Assert.Contains("发现新版本", screen);
+                var screen = phone.Do("tap 5");
+                phone.Do("tap " + N(screen, "版本更新"));
+                Assert.Contains("发现新版本", phone.Do("wait 发现新版本"));
                 Assert.Matches(@"open: http://127\.0\.0\.1:\d+/api/Download", phone.Do("answer 0"));
                 var version = Path.Combine(AppContext.BaseDirectory, "version.json");
                 var newer = File.ReadAllText(version);
                 try
                 {
                     File.WriteAllText(version, "{\"versionName\":\"1.0\",\"versionCode\":\"1\",\"releaseDate\":\"2026-01-01\"}");
-                    Assert.Contains("已是最新版本", phone.Do("tap " + N(screen, "版本更新")));
+                    phone.Do("tap " + N(screen, "版本更新"));
+                    Assert.Contains("已是最新版本", phone.Do("wait 已是最新版本"));
                 }
                 finally
                 {
