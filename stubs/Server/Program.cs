@@ -218,12 +218,15 @@ namespace QuaviTix.Server
 
             api.MapGet("/AdvertResource", (HttpRequest req) => Json(new JsonArray(Rows("banners").Select(b => Linked(Copy(b), req, "media_path")).ToArray())));
 
-            api.MapGet("/Projects", (HttpRequest req) =>
+            // The project overview and the signing results list the same rows.
+            IResult Projects(HttpRequest req)
             {
                 var rows = Rows("projects").Select(p => { var project = Copy(p); project["id"] = Str(p, "_id"); return project; });
                 var (page, info) = Paged(rows, PageOf(req));
                 return Json(new JsonObject { ["Projects"] = page, ["Page"] = info });
-            });
+            }
+
+            api.MapGet("/Projects", (HttpRequest req) => Projects(req));
 
             api.MapGet("/Project", (HttpRequest req) =>
             {
@@ -236,12 +239,7 @@ namespace QuaviTix.Server
                 });
             });
 
-            api.MapGet("/ProjectSigns", (HttpRequest req) =>
-            {
-                var rows = Rows("projects").Select(p => { var project = Copy(p); project["id"] = Str(p, "_id"); return project; });
-                var (page, info) = Paged(rows, PageOf(req));
-                return Json(new JsonObject { ["Projects"] = page, ["Page"] = info });
-            });
+            api.MapGet("/ProjectSigns", (HttpRequest req) => Projects(req));
 
             api.MapGet("/HouseInfos", (HttpRequest req) =>
             {

@@ -1,4 +1,4 @@
-// Stand-in for Syncfusion's SfListView (not served here): realises one row a item from the
+// Stand-in for Syncfusion's SfListView (not served here): realises one row per item from the
 // template and hands taps and the wish for more rows to the app.
 using System;
 using System.Collections;

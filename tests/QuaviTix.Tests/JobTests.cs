@@ -134,7 +134,9 @@ namespace QuaviTix.Tests
                 Assert.Contains("第1号", phone.Do("wait 第1号"));
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(phone.Do("end " + N(screen, "list")), "第1号"));
                 screen = phone.Do("pull " + N(screen, "list"));
-                screen = phone.Do("wait 第7号");
+                for (var i = 0; i < 50 && screen.Contains("第6号"); i++)
+                    screen = phone.Do("show");
+                Assert.Contains("第7号", screen);
                 Assert.DoesNotContain("第6号", screen);
                 screen = phone.Do("tap " + N(screen, "第25号"));
                 Assert.Contains("第25号的正文", phone.Do("wait 正文"));

@@ -37,6 +37,8 @@ namespace QuaviTix.Tests
             Global.SelectedProject = null;
             lock (UserDialogs.Instance.Open)
                 UserDialogs.Instance.Open.Clear();
+            lock (UserDialogs.Instance.Loadings)
+                UserDialogs.Instance.Loadings.Clear();
             PopupNavigation.Instance.PopupStack.Clear();
             Environment.SetEnvironmentVariable("QUAVITIX_DATA", Directory.CreateTempSubdirectory("quavitix").FullName);
             Handset.Loop.Invoke(() => new App());
@@ -62,14 +64,14 @@ namespace QuaviTix.Tests
 
         static int _captchasSeen;
 
-        /// <summary>The code of the newest captcha, once the server has printed a new one.</summary>
+        /// <summary>The code of the newest captcha, once the server has printed a new one and the app,
+        /// no longer loading, holds it.</summary>
         public static string Captcha()
         {
             var until = DateTime.Now.AddSeconds(15);
             int Printed() => Regex.Matches(ServerConsole.ToString(), @"captcha \S+ \d+").Count;
-            while (Printed() <= _captchasSeen && DateTime.Now < until)
+            while ((Printed() <= _captchasSeen || Handset.Screen.Command("show").Contains("(loading)")) && DateTime.Now < until)
                 System.Threading.Thread.Sleep(50);
-            System.Threading.Thread.Sleep(300);
             _captchasSeen = Printed();
             return Regex.Matches(ServerConsole.ToString(), @"captcha \S+ (\d+)").Last().Groups[1].Value;
         }
