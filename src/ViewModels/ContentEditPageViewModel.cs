@@ -96,6 +96,7 @@ namespace QuaviTix.ViewModels
                 {
                     UserDialogs.Instance.Toast("保存成功");
                     Global.SelectedAccount.phone = _editContent;
+                    Global.db.Update(Global.SelectedAccount);
 
                     await navigationService.GoBackAsync();
 

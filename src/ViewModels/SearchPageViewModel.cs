@@ -121,6 +121,7 @@ namespace QuaviTix.ViewModels
                 return;
             }
 
+			Page = 1;
 			LoadData();
         }));
 

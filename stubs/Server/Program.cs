@@ -78,14 +78,14 @@ namespace QuaviTix.Server
 
             bool InProject(JsonObject row, HttpRequest req) => ProjectOf(req) == null || Str(row, "projectId") == ProjectOf(req);
 
-            JsonObject AccountView(JsonObject account) => new JsonObject
+            JsonNode AccountView(JsonObject account, HttpRequest req) => Linked(new JsonObject
             {
                 ["nickname"] = Str(account, "nickname"), ["pwd"] = Str(account, "pwd"), ["name"] = Str(account, "name"),
                 ["avatar"] = Str(account, "avatar"), ["photo_front"] = Str(account, "photo_front"), ["photo_back"] = Str(account, "photo_back"),
                 ["phone"] = Str(account, "phone"), ["id_no"] = Str(account, "id_no"), ["activated"] = account["activated"].GetValue<bool>(),
                 ["isbase"] = account["isbase"].GetValue<bool>(), ["projectId"] = Str(account, "projectId"), ["accountid"] = Str(account, "accountid"),
                 ["sessionkey"] = Guid.NewGuid().ToString("N")
-            };
+            }, req, "avatar", "photo_front", "photo_back");
 
             api.MapGet("/Captcha", () =>
             {
@@ -103,7 +103,7 @@ namespace QuaviTix.Server
                     var account = Rows("accounts").FirstOrDefault(a => Str(a, "nickname") == form["NickName"]);
                     if (account == null || Str(account, "pwd") != form["Pwd"])
                         return Refuse("用户名或密码错误");
-                    return Json(AccountView(account));
+                    return Json(AccountView(account, req));
                 }
             });
 

@@ -168,6 +168,11 @@ namespace QuaviTix.Tests
                 Assert.DoesNotContain("省级房屋征收政策汇编", screen);
                 phone.Do("tap " + N(screen, "补偿方案政策解读"));
                 Assert.Contains("补偿方案政策解读的正文", phone.Do("wait 正文"));
+                phone.Do("back");
+                Thread.Sleep(3000); // Home takes a second channel tap only after more than 2 s.
+                screen = phone.Do("tap " + N(phone.Do("back"), "公示公告"));
+                phone.Do("end " + N(phone.Do("wait 第25号"), "list"));
+                Assert.Contains("第1号", phone.Do("wait 第1号"));
             }
         }
 
@@ -317,6 +322,15 @@ namespace QuaviTix.Tests
                 screen = phone.Do("wait 示例路东段房屋征收补偿方案");
                 Assert.Contains("补偿方案政策解读", screen);
                 Assert.Contains("政策解读", screen);
+                phone.Do("type " + N(screen, "search:") + " 房屋征收");
+                phone.Do("tap " + N(screen, "搜索"));
+                phone.Do("end " + N(phone.Do("wait 第20号"), "list"));
+                phone.Do("wait 示例河片区房屋征收公告");
+                phone.Do("type " + N(screen, "search:") + " 须知");
+                phone.Do("tap " + N(screen, "搜索"));
+                screen = phone.Do("wait 不动产权证办理须知");
+                Assert.Contains("不动产权证办理须知", screen);
+                Assert.DoesNotContain("房屋征收", screen);
                 phone.Do("type " + N(screen, "search:") + " 找不到的词");
                 phone.Do("tap " + N(screen, "search:"));
                 Assert.Contains("暂时没有数据", phone.Do("wait 暂时没有数据"));
@@ -389,6 +403,7 @@ namespace QuaviTix.Tests
                 Assert.Contains("13911112222", screen);
                 Assert.Equal("13911112222", (string)phone.Account("zhangsan")["phone"]);
                 Assert.Equal("13911112222", Global.SelectedAccount.phone);
+                Assert.Equal("13911112222", Global.db.Table<Models.SiteAccount>().First().phone);
             }
         }
 
@@ -398,6 +413,14 @@ namespace QuaviTix.Tests
             string Card(string screen, string side) => System.Text.RegularExpressions.Regex.Match(screen, side + @"\s*\[(\d+)\]").Groups[1].Value;
             var photo = Path.GetTempFileName();
             File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 });
+            using (var phone = new Phone("zhangsan"))
+            {
+                var screen = phone.Do("tap " + N(phone.Do("tap 5"), "身份绑定"));
+                phone.Do("type " + N(screen, "请输入姓名") + " 张三丰");
+                phone.Do("tap " + N(screen, "保存"));
+                Assert.Contains("toast: 保存成功", phone.Do("wait toast: 保存"));
+                Assert.Equal("张三丰", (string)phone.Account("zhangsan")["name"]);
+            }
             using (var phone = new Phone("lisi"))
             {
                 var screen = phone.Do("tap " + N(phone.Do("tap 5"), "身份绑定"));

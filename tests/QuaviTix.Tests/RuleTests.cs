@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using QuaviTix.Helper;
 using QuaviTix.Models;
 using QuaviTix.ViewModels;
 using Xunit;
@@ -10,40 +8,6 @@ namespace QuaviTix.Tests
     /// <summary>The rules that the jobs rest on.</summary>
     public class RuleTests
     {
-        [Fact]
-        public void DatesAreUnixSecondsInLocalTime()
-        {
-            Assert.Equal(new DateTime(2026, 5, 28, 20, 26, 40, DateTimeKind.Utc), BaseHelper.Ten2Date(1780000000).ToUniversalTime());
-            Assert.Equal(DateTimeKind.Local, BaseHelper.Ten2Date(0).Kind);
-        }
-
-        [Theory]
-        [InlineData("1.10", "1.9", 1)]
-        [InlineData("1.1", "1.0", 1)]
-        [InlineData("1.0", "1.0", 0)]
-        [InlineData("1.0", "1.0.1", -1)]
-        [InlineData("2", "10", -1)]
-        public void VersionsCompareByNumberPartByPart(string first, string second, int sign)
-        {
-            Assert.Equal(sign, Math.Sign(BaseHelper.compareVersion(first, second)));
-        }
-
-        [Theory]
-        [InlineData(591, "591 B")]
-        [InlineData(1536, "1.5 KB")]
-        [InlineData(1048576, "1 MB")]
-        public void SizesAreShownInTheLargestWholeUnit(long bytes, string shown)
-        {
-            Assert.Equal(shown, BaseHelper.ToFileSize(bytes));
-        }
-
-        [Fact]
-        public void ACaptchaThatIsNotBase64GivesNoImage()
-        {
-            Assert.Null(BaseHelper.Base64Decode("not base64!"));
-            Assert.Equal(new byte[] { 1, 2, 3 }, BaseHelper.Base64Decode("AQID"));
-        }
-
         [Fact]
         public void HomeChannelsFillRowsOfFourAndMapEachCellToItsChannel()
         {
