@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Acr.UserDialogs;
 using QuaviTix.Helper;
 using QuaviTix.Models;
@@ -51,10 +52,10 @@ namespace QuaviTix.Customer
             ItemTapEnventHandler(sender, e);
         }
 
-         private void PullToRefresh_Refreshing(object sender, EventArgs e)
+         private async void PullToRefresh_Refreshing(object sender, EventArgs e)
          {
              pullToRefresh.IsRefreshing = true;
-             model.Refresh();
+             await model.Refresh();
              pullToRefresh.IsRefreshing = false;
          }
     }
@@ -69,10 +70,9 @@ namespace QuaviTix.Customer
         public string channelId;
         public ObservableRangeCollection<ContentModel> Items { get; set; } = new ObservableRangeCollection<ContentModel>();
         /// <summary>
-        /// Callers cannot await this async void method, so every failure has to be handled inside
-        /// it.
+        /// Every failure is handled inside, so callers may await it or leave it running.
         /// </summary>
-        private async void DoRefresh(int page)
+        private async Task DoRefresh(int page)
         {
             try
             {
@@ -95,36 +95,36 @@ namespace QuaviTix.Customer
             }
         }
         public bool check;
-        public void Refresh()
+        public async Task Refresh()
         {
             // When check is set, nothing loads while the selected account is inactive.
             if (check)
             {
-                if (!Global.SelectedAccount.activated)
+                if (Global.SelectedAccount?.activated != true)
                     return;
             }
-            DoRefresh(1);
+            await DoRefresh(1);
         }
 
         public DelegateCommand<object> LoadMoreCommand
         {
             get
             {
-                return new DelegateCommand<object>((x) =>
+                return new DelegateCommand<object>(async (x) =>
                 {
                     if (check)
                     {
-                        if (!Global.SelectedAccount.activated)
+                        if (Global.SelectedAccount?.activated != true)
                             return;
                     }
-                    // Asks for more only after a full page of 20; an empty list or a short last
-                    // page loads nothing further.
-                    if (Items.Count % 20 == 0 && Items.Count > 0)
+                    // Asks for more only after a full page of 20, and not while a page is still
+                    // loading; an empty list or a short last page loads nothing further.
+                    if (!IsBusy && Items.Count % 20 == 0 && Items.Count > 0)
                     {
                         IsBusy = true;
                         // Items.Count is a multiple of 20 here, so this yields the next page
                         // number: 40 items give (40 + 19) / 20 + 1 = 3.
-                        DoRefresh((Items.Count + 19) / 20 + 1);
+                        await DoRefresh((Items.Count + 19) / 20 + 1);
                         IsBusy = false;
                     }
 

@@ -56,11 +56,11 @@ namespace QuaviTix.Helper
             else
             {
                 // A 400 body is read as a WebApiResult, and its Message is passed on with a
-                // "Server:" prefix so callers can show the server's own wording.
+                // "Server:" prefix so callers can show the server's own wording; an empty or
+                // non-JSON body gives the status text instead.
                 if (response.StatusCode == HttpStatusCode.BadRequest)
                 {
-                    var result = JsonConvert.DeserializeObject<WebApiResult>(response.Content);
-                    throw new Exception("Server:" + result.Message);
+                    throw new Exception("Server:" + (ServerMessage(response) ?? response.StatusDescription));
                 }
                 // A status code of 0 means no HTTP response arrived at all, so this is reported as
                 // a network problem rather than a server error.
@@ -70,6 +70,21 @@ namespace QuaviTix.Helper
                 }
                 else
                     throw new Exception(response.ErrorMessage);
+            }
+        }
+
+        /// <summary>
+        /// The Message of a refused request's JSON body, or null when the body has none.
+        /// </summary>
+        static string ServerMessage(IRestResponse response)
+        {
+            try
+            {
+                return JsonConvert.DeserializeObject<WebApiResult>(response.Content)?.Message;
+            }
+            catch (JsonException)
+            {
+                return null;
             }
         }
 
@@ -99,8 +114,7 @@ namespace QuaviTix.Helper
             {
                 if (response.StatusCode == HttpStatusCode.BadRequest)
                 {
-                    var result = JsonConvert.DeserializeObject<WebApiResult>(response.Content);
-                    throw new Exception("Server:" + result.Message);
+                    throw new Exception("Server:" + (ServerMessage(response) ?? response.StatusDescription));
                 }
                 if ("0".Equals(response.StatusCode.ToString()))
                 {
@@ -189,8 +203,9 @@ namespace QuaviTix.Helper
             var result = new DownloadFileModel();
             try
             {
-                WebClient wc = new WebClient();
-                byte[] bimage = wc.DownloadData(URL);
+                byte[] bimage;
+                using (WebClient wc = new WebClient())
+                    bimage = wc.DownloadData(URL);
                 // The name comes from the current tick count, not from the URL, so two downloads
                 // of the same picture get different names.
                 string filename = Convert.ToString(DateTime.Now.Ticks);
@@ -305,16 +320,21 @@ namespace QuaviTix.Helper
                 var d = await DownloadFileFromUrl(url);
                 if (d != null)
                 {
-                    var stream = System.IO.File.Create(filePath);
-                    // The file is created before the copy, so a failure mid-copy leaves a partial
-                    // file. Later calls will then report it as already downloaded.
-                    d.DownloadStream.CopyTo(stream);
-                    stream.Flush();
-                    stream.Close();
-                    d.DownloadStream.Close();
+                    try
+                    {
+                        using (var stream = System.IO.File.Create(filePath))
+                        using (d.DownloadStream)
+                            d.DownloadStream.CopyTo(stream);
+                    }
+                    catch
+                    {
+                        // A partial file would be reported as already downloaded by later calls.
+                        System.IO.File.Delete(filePath);
+                        throw;
+                    }
                     // Image files are announced to the media store so the device gallery can list
                     // them.
-                    if (".jpg.png.jpeg".Contains(extension))
+                    if (Array.IndexOf(new[] { ".jpg", ".png", ".jpeg" }, extension) >= 0)
                         DependencyService.Get<IFileHelper>().NotifyMediaStore(filePath);
                     var title = "文件下载成功";
                     // Toasts are posted to the main thread because this continuation may resume on

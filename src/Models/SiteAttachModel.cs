@@ -14,7 +14,7 @@ namespace QuaviTix.Models
         {
             get
             {
-                string t = file_size.ToString();
+                string t = file_size.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 string x = t;
                 if (t != null && t .Contains("."))
                     x = t.Substring(0, t.IndexOf('.'));

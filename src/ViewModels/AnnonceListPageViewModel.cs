@@ -35,12 +35,13 @@ namespace QuaviTix.ViewModels
         }
 
         /// <summary>
-        /// Runs on every navigation to this page, so all three lists are fetched again from their
-        /// current page numbers.
+        /// Runs on every navigation to this page, so all three lists are fetched again from page 1,
+        /// which replaces what they held.
         /// </summary>
         public override void OnNavigatedTo(NavigationParameters parameters)
         {
             base.OnNavigatedTo(parameters);
+            Page1 = Page2 = Page3 = 1;
 
             // These async void calls are not awaited, so the three requests run concurrently and
             // each handles its own errors.

@@ -31,10 +31,12 @@ namespace QuaviTix.ViewModels
         {
             base.OnNavigatedTo(parameters);
 
-            // Without a non-empty CollId nothing is loaded and the list stays as it was.
-            parameters.TryGetValue<string>("CollId", out collId);
-            if (!string.IsNullOrEmpty(collId))
+            // Without a non-empty CollId nothing is loaded and the list and its survey stay as they
+            // were.
+            parameters.TryGetValue<string>("CollId", out var id);
+            if (!string.IsNullOrEmpty(id))
             {
+                collId = id;
                 LoadData();
             }
         }

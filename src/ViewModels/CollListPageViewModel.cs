@@ -45,7 +45,7 @@ namespace QuaviTix.ViewModels
 
             // Unactivated accounts get a dialog instead of data, and the commands below refuse to
             // load for them.
-            if (Global.SelectedAccount.activated)
+            if (Global.SelectedAccount?.activated == true)
             {
                 LoadData();
             }
@@ -180,7 +180,7 @@ namespace QuaviTix.ViewModels
             _doRefreshCommand ?? (_doRefreshCommand = new DelegateCommand<object>((x) =>
             {
                 // Refresh is ignored for accounts that are not activated.
-                if (!Global.SelectedAccount.activated)
+                if (Global.SelectedAccount?.activated != true)
                     return;
 
                 if (_isRefreshing)
@@ -195,7 +195,7 @@ namespace QuaviTix.ViewModels
             _itemAppearingCommand ?? (_itemAppearingCommand = new DelegateCommand<object>((x) =>
             {
                 // Paging is ignored for accounts that are not activated.
-                if (!Global.SelectedAccount.activated)
+                if (Global.SelectedAccount?.activated != true)
                     return;
 
                 if (!_isRefreshing)

@@ -37,9 +37,9 @@ namespace QuaviTix.ViewModels
                 Title = title;
                 if (check)
                 {
-                    // Global.SelectedAccount is dereferenced here before the null test below, so
-                    // it must be set when check is true.
-                    if (!Global.SelectedAccount.activated)
+                    // No selected account counts as not activated, and the null test below then
+                    // offers the binding.
+                    if (Global.SelectedAccount?.activated != true)
                     {
                         var cfg = new ActionSheetConfig();
                         string msg = null;

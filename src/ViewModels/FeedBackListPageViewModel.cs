@@ -84,13 +84,15 @@ namespace QuaviTix.ViewModels
 
             try
             {
-                var resultModel = await WebApiHelper.GETFeedBackList(Page1);
+                // The page asked for, as a later refresh may change Page1 before this answer comes.
+                var page = Page1;
+                var resultModel = await WebApiHelper.GETFeedBackList(page);
 
                 if (resultModel != null)
                 {
                     // Clearing only after a non-null result keeps the old rows when a refresh
                     // fails.
-                    if (Page1 == 1)
+                    if (page == 1)
                     {
                         Items1.Clear();
                     }
@@ -195,11 +197,12 @@ namespace QuaviTix.ViewModels
 
             try
             {
-                var resultModel = await WebApiHelper.GETContentBackList(Page2);
+                var page = Page2;
+                var resultModel = await WebApiHelper.GETContentBackList(page);
 
                 if (resultModel != null)
                 {
-                    if (Page2 == 1)
+                    if (page == 1)
                     {
                         Items2.Clear();
                     }

@@ -215,16 +215,17 @@ namespace QuaviTix.ViewModels
         }
 
         /// <summary>
-        /// Shows the list-style layout. It exits when result.Units is null, yet it then copies
-        /// result.Rooms, not Units, into the Units collection.
+        /// Shows the list-style layout. It clears the previous building's rows, exits when
+        /// result.Units is null, yet it then copies result.Rooms, not Units, into the Units
+        /// collection.
         /// </summary>
         private void DealWithMoreUnit(ResultHouseInfoModel result)
         {
             IsMoreUnits = true;
 
-            if (result == null || result.Units == null) return;
-
             Units.Clear();
+
+            if (result == null || result.Units == null) return;
 
             // A null or empty Rooms list leaves Units empty, but the change notification below is
             // still raised.

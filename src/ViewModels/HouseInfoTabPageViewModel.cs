@@ -39,7 +39,8 @@ namespace QuaviTix.ViewModels
 
 
             // Loads on every navigation to this page, including returning from the detail page,
-            // using whatever Page was last set.
+            // from page 1, which replaces the list.
+            Page = 1;
             LoadData();
         }
 

@@ -8,6 +8,7 @@ using Syncfusion.ListView.XForms;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace QuaviTix.ViewModels
@@ -80,7 +81,7 @@ namespace QuaviTix.ViewModels
         }
 
 
-        private async void LoadData()
+        private async Task LoadData()
         {
             try
             {
@@ -89,8 +90,7 @@ namespace QuaviTix.ViewModels
                 if (result != null)
                 {
 
-                    // Page 1 replaces the items and later pages append. Unlike the other list,
-                    // this LoadData never resets IsRefreshing.
+                    // Page 1 replaces the items and later pages append.
                     if (Page == 1)
                     {
                         Items.Clear();
@@ -110,6 +110,10 @@ namespace QuaviTix.ViewModels
                 var message = e.Message;
                 if (message == null) message = "操作失败";
                 UserDialogs.Instance.Toast(message);
+            }
+            finally
+            {
+                IsRefreshing = false;
             }
         }
 
@@ -168,21 +172,23 @@ namespace QuaviTix.ViewModels
 
         DelegateCommand<object> _itemAppearingCommand;
         public DelegateCommand<object> ItemAppearingCommand =>
-            _itemAppearingCommand ?? (_itemAppearingCommand = new DelegateCommand<object>((x) =>
+            _itemAppearingCommand ?? (_itemAppearingCommand = new DelegateCommand<object>(async (x) =>
             {
 
 
-                // Unlike the other list, this does not check which item appeared or whether a load
-                // is running. Any item appearing while the count is a multiple of 20 requests the
-                // next page, so the same page can be fetched more than once.
-                if (Items != null && Items.Count != 0 && Items.Count % 20 == 0)
+                // Unlike the other list, this does not check which item appeared. Any item
+                // appearing while the count is a multiple of 20 and no page is loading requests the
+                // next page, which stays busy until it has arrived.
+                if (!IsBusy && Items != null && Items.Count != 0 && Items.Count % 20 == 0)
                 {
+                    IsBusy = true;
 
                     var current = Items.ElementAt(Items.Count - 1);
 
                     Page = (Items.Count / 20) + 1;
 
-                    LoadData();
+                    await LoadData();
+                    IsBusy = false;
                 }
 
             }));

@@ -53,9 +53,9 @@ namespace QuaviTix.ViewModels
                 parameters.TryGetValue("Check", out Check);
                 if (Check)
                 {
-                    // This reads SelectedAccount before the null check in the else branch, so a
-                    // null account throws here, not in that check.
-                    if (Global.SelectedAccount.activated)
+                    // No selected account counts as not activated and reaches the null check in
+                    // the else branch.
+                    if (Global.SelectedAccount?.activated == true)
                     {
                         if (!string.IsNullOrEmpty(ChannelId))
                         {
@@ -203,7 +203,7 @@ namespace QuaviTix.ViewModels
         /// </summary>
         public DelegateCommand<object> DoRefreshCommand => _doRefreshCommand ?? (_doRefreshCommand = new DelegateCommand<object>(x => 
         {
-            if(Check && !Global.SelectedAccount.activated)
+            if(Check && Global.SelectedAccount?.activated != true)
             {
                 IsRefreshing = false;
                 return;
@@ -218,7 +218,7 @@ namespace QuaviTix.ViewModels
         DelegateCommand<object> _itemAppearingCommand;
         public DelegateCommand<object> ItemAppearingCommand => _itemAppearingCommand ?? (_itemAppearingCommand = new DelegateCommand<object>(x => 
         {
-            if(Check && !Global.SelectedAccount.activated)
+            if(Check && Global.SelectedAccount?.activated != true)
                 return;
             if (!IsRefreshing)
             {

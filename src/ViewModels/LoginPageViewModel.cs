@@ -44,11 +44,10 @@ namespace QuaviTix.ViewModels
                         byte[] msT = BaseHelper.Base64Decode(result.ms);
                         if (msT != null)
                         {
-                            MemoryStream stream = new MemoryStream(msT);
-                            // The stream is written to the field to skip the setter's
+                            // The source is written to the field to skip the setter's
                             // notification. The single RaisePropertyChanged below covers both
                             // success and failure.
-                            _codeSource = ImageSource.FromStream(() => stream);
+                            _codeSource = ImageSource.FromStream(() => new MemoryStream(msT));
                         }
                     }
                 }

@@ -110,21 +110,17 @@ namespace QuaviTix.ViewModels
 
                     if (result.Contents != null)
                     {
-                        // Without ChannelDicts no items are added at all, even though Contents is
-                        // present.
-                        if (result.ChannelDicts != null)
+                        foreach (var item in result.Contents)
                         {
-                            foreach (var item in result.Contents)
+                            // Only type "2" items are articles tied to a channel; an unknown
+                            // channel id, or no ChannelDicts at all, gets an empty label instead of
+                            // a lookup exception.
+                            if ("2".Equals(item.type) && !string.IsNullOrEmpty(item.channelId))
                             {
-                                // Only type "2" items are articles tied to a channel; an unknown
-                                // channel id gets an empty label instead of a lookup exception.
-                                if ("2".Equals(item.type) && !string.IsNullOrEmpty(item.channelId))
-                                {
-                                    item.ChannelStr = result.ChannelDicts.ContainsKey(item.channelId) ? result.ChannelDicts[item.channelId] : "";
-                                }
-
-                                SolicitationDynamics.Add(item);
+                                item.ChannelStr = result.ChannelDicts != null && result.ChannelDicts.ContainsKey(item.channelId) ? result.ChannelDicts[item.channelId] : "";
                             }
+
+                            SolicitationDynamics.Add(item);
                         }
 
                         IsColl = result.IsColl;
@@ -147,10 +143,9 @@ namespace QuaviTix.ViewModels
 
                         if (Projects != null && Projects.Count != 0 && CurrentProjectName != null)
                         {
-                            // The label always shows the first project after a full load, but the
-                            // global selection is only set when none exists yet, so the two can
-                            // differ.
-                            CurrentProjectName.Text = Projects.ElementAt(0).title;
+                            // The label shows the selected project after a full load, or the first
+                            // one, which becomes the selection when none exists yet.
+                            CurrentProjectName.Text = (Projects.FirstOrDefault(p => p.id == Global.SelectedProject) ?? Projects.ElementAt(0)).title;
 
                             if (string.IsNullOrEmpty(Global.SelectedProject))
                             {
@@ -327,9 +322,8 @@ namespace QuaviTix.ViewModels
         {
             get
             {
-                // With an empty list the last computed or set value is kept. Example: 5 items at
-                // RowHeight 60 gives 5*60+50 = 350.
-                if (SolicitationDynamics != null && SolicitationDynamics.Count != 0)
+                // An empty list gives 50. Example: 5 items at RowHeight 60 gives 5*60+50 = 350.
+                if (SolicitationDynamics != null)
                 {
                     _lvDynamicHeight = SolicitationDynamics.Count * RowHeight + 50;
                 }

@@ -161,8 +161,7 @@ namespace QuaviTix.ViewModels
             var extension = Path.GetExtension(filename);
 
 
-            // Case-sensitive, so ".PDF" files are downloaded instead of opened in the viewer.
-            if (!string.IsNullOrEmpty(extension) && ".pdf" == extension)
+            if (!string.IsNullOrEmpty(extension) && ".pdf" == extension.ToLowerInvariant())
             {
                 var param = new NavigationParameters
                 {
@@ -180,10 +179,13 @@ namespace QuaviTix.ViewModels
             {
                 await WebApiHelper.DownLoadFileAsync(item.real_name, item.download_url);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                var msg = ex.Message;
+                if (String.IsNullOrEmpty(msg))
+                    msg = "文件下载失败";
 
-
+                Acr.UserDialogs.UserDialogs.Instance.Toast(msg);
             }
             finally
             {

@@ -32,19 +32,36 @@ namespace QuaviTix.ViewModels
         }
 
 		/// <summary>
-		/// async void, so an exception from the download is not caught here and the loading dialog
-		/// stays open.
+		/// async void, so a failed download or open is shown here as a toast, and the loading
+		/// dialog is hidden on every path.
 		/// </summary>
 		async void Load(string name, string url)
         {
 			var dialog = UserDialogs.Instance.Loading("加载中");
 
-			string filePath = await WebApiHelper.DownLoadFileAsync(name, url);
-			// Each call opens a new read stream on the downloaded file and replaces the previous
-			// one.
-			PdfDocumentStream = File.OpenRead(filePath);
+			try
+			{
+				string filePath = await WebApiHelper.DownLoadFileAsync(name, url);
+				// Each call opens a new read stream on the downloaded file and replaces the
+				// previous one.
+				PdfDocumentStream = File.OpenRead(filePath);
+			}
+			catch (System.Exception e)
+			{
+				UserDialogs.Instance.Toast(string.IsNullOrEmpty(e.Message) ? "文件加载失败" : e.Message);
+			}
+			finally
+			{
+				dialog.Hide();
+			}
+		}
 
-			dialog.Hide();
+		/// <summary>
+		/// The page is gone, so its file stream is closed.
+		/// </summary>
+		public override void Destroy()
+		{
+			PdfDocumentStream?.Dispose();
 		}
 
 		public Stream PdfDocumentStream

@@ -252,9 +252,6 @@ namespace QuaviTix.ViewModels
                                 Global.SelectedAccount.photo_front = cardFrontUrl;
                             if (!String.IsNullOrEmpty(cardBackUrl))
                                 Global.SelectedAccount.photo_back = cardBackUrl;
-                            // Activation is cleared after any successful save, whether or not the
-                            // card data changed.
-                            Global.SelectedAccount.activated = false;
 
                             try
                             {
@@ -347,15 +344,20 @@ namespace QuaviTix.ViewModels
             // logic.
             if (!loading.IsShowing) loading.Show();
             {
+                // The slot is the one chosen for this picture, even if another is tapped meanwhile.
+                var type = currentType;
                 UploadTmp uploadResult;
                 try
                 {
-                    var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                    // A single Read call is assumed to fill the whole buffer of stream.Length
-                    // bytes.
-                    var bytes = new byte[stream.Length];
-                    stream.Read(bytes, 0, bytes.Length);
-                    uploadResult = await WebApiHelper.PostAttachment(file.Path, bytes);
+                    using (file)
+                    using (var stream = file.GetStreamWithImageRotatedForExternalStorage())
+                    {
+                        // A single Read call is assumed to fill the whole buffer of stream.Length
+                        // bytes.
+                        var bytes = new byte[stream.Length];
+                        stream.Read(bytes, 0, bytes.Length);
+                        uploadResult = await WebApiHelper.PostAttachment(file.Path, bytes);
+                    }
                 }
                 catch (Exception e)
                 {
@@ -372,9 +374,7 @@ namespace QuaviTix.ViewModels
                     UserDialogs.Instance.Toast("文件上传失败！");
                     return;
                 }
-                // If currentType changed while the upload was running, the result goes to the
-                // newly selected slot.
-                switch (currentType)
+                switch (type)
                 {
                     case 0:
                         avatarKey = uploadResult.rand_key;
@@ -466,11 +466,19 @@ namespace QuaviTix.ViewModels
                 var result = WebApiHelper.DownloadPic(Avatar);
                 if (result != null)
                 {
-                    var fstream = File.Create(filePath);
-                    result.DownloadStream.CopyTo(fstream);
-                    fstream.Flush();
-                    fstream.Close();
-                    result.DownloadStream.Close();
+                    try
+                    {
+                        using (var fstream = File.Create(filePath))
+                        using (result.DownloadStream)
+                            result.DownloadStream.CopyTo(fstream);
+                    }
+                    catch (Exception)
+                    {
+                        // A partial file would be taken for a saved one next time.
+                        File.Delete(filePath);
+                        UserDialogs.Instance.Toast("保存失败");
+                        return;
+                    }
 
                     DependencyService.Get<IFileHelper>().NotifyMediaStore(filePath);
 

@@ -37,11 +37,11 @@ namespace QuaviTix.ViewModels
             // 300000 ms = 5 minutes. The timer only starts in Init, and only for an account that
             // is not activated.
             timer = new Timer(300000);
-            timer.Elapsed += async (object sender, ElapsedEventArgs arg) =>
+            timer.Elapsed += (object sender, ElapsedEventArgs arg) =>
             {
-                // Elapsed runs on a timer thread, so GetSignStatus and its UI updates run off the
-                // main thread.
-                await GetSignStatus();
+                // Elapsed runs on a timer thread, so GetSignStatus and its UI updates are posted to
+                // the main thread.
+                Device.BeginInvokeOnMainThread(async () => await GetSignStatus());
             };
             timer.AutoReset = true;
         }
@@ -49,8 +49,7 @@ namespace QuaviTix.ViewModels
         public void Init()
         {
             InitUser();
-            // Throws if InitUser found no selected account and _user was never set.
-            if (!_user.activated)
+            if (_user != null && !_user.activated)
             {
                 timer.Start();
             }
@@ -91,7 +90,7 @@ namespace QuaviTix.ViewModels
 
         private void ShowStatus()
         {
-            if (_user.activated)
+            if (_user != null && _user.activated)
             {
                 BindStatus = "已绑定";
             }
@@ -196,9 +195,9 @@ namespace QuaviTix.ViewModels
                             Global.db.Delete(Global.SelectedAccount);
                         await NavigationService.NavigateAsync("/LoginPage", useModalNavigation: true);
                     }
-                    catch (Exception)
+                    catch (Exception e)
                     {
-
+                        UserDialogs.Instance.Toast(string.IsNullOrEmpty(e.Message) ? "退出登录失败" : e.Message);
                     }
                 }));
             }
@@ -237,6 +236,7 @@ namespace QuaviTix.ViewModels
                             ActionSheetConfig config = new ActionSheetConfig();
                             config.Title = "发现新版本";
                             string content = string.Format("发布日期：{0}\n发布版本：{1}", releaseDate, versionName);
+                            config.SetMessage(content);
                             config.SetCancel("稍后再说", () =>
                             {
 
@@ -292,6 +292,14 @@ namespace QuaviTix.ViewModels
                 oldStamp = stamp;
                 Device.OpenUri(new Uri(downloadUrl));
             }
+        }
+
+        /// <summary>
+        /// The page is gone, so the poll stops with it.
+        /// </summary>
+        public override void Destroy()
+        {
+            timer.Dispose();
         }
 
         public async Task GetSignStatus()

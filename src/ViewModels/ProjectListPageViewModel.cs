@@ -6,6 +6,7 @@ using Prism.Navigation;
 using Syncfusion.ListView.XForms;
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace QuaviTix.ViewModels
 {
@@ -68,7 +69,7 @@ namespace QuaviTix.ViewModels
         /// <summary>
         /// 加载数据
         /// </summary>
-        async void LoadData()
+        async Task LoadData()
         {
             try
             {
@@ -139,13 +140,13 @@ namespace QuaviTix.ViewModels
         /// <summary>
         /// 设置获取页码的方法
         /// </summary>
-        public DelegateCommand<object> ItemAppearingCommand => _itemAppearingCommand ?? (_itemAppearingCommand = new DelegateCommand<object>((x) =>
+        public DelegateCommand<object> ItemAppearingCommand => _itemAppearingCommand ?? (_itemAppearingCommand = new DelegateCommand<object>(async (x) =>
         {
-            if (Items != null && Items.Count != 0 && Items.Count % 20 == 0)
+            if (!IsBusy && Items != null && Items.Count != 0 && Items.Count % 20 == 0)
             {
                 IsBusy = true;
                 Page = (Items.Count / 20) + 1;
-                LoadData();
+                await LoadData();
                 IsBusy = false;
             }
         }));

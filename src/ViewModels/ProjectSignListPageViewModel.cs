@@ -25,6 +25,7 @@ namespace QuaviTix.ViewModels
         {
             base.OnNavigatedTo(parameters);
 
+            Page = 1;
             LoadData();
         }
         /// <summary>

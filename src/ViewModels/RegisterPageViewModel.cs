@@ -55,9 +55,8 @@ namespace QuaviTix.ViewModels
                         var msT = BaseHelper.Base64Decode(result.ms);
                         if(msT!=null)
                         {
-                            MemoryStream stream = new MemoryStream(msT);
                             _codeSource = ImageSource.FromStream(() => {
-                                return stream;
+                                return new MemoryStream(msT);
                             });
                         }
                     }

@@ -138,11 +138,9 @@ namespace QuaviTix.ViewModels
                         byte[] msT = BaseHelper.Base64Decode(result.ms);
                         if (msT != null)
                         {
-                            var stream = new MemoryStream(msT);
-                            // The lambda returns the same MemoryStream each time the image source
-                            // reads it, so reading it a second time starts from where the first
-                            // read stopped.
-                            _codeSource = ImageSource.FromStream(() => stream);
+                            // The lambda gives a new MemoryStream each time the image source reads
+                            // it, so a second read shows the whole image again.
+                            _codeSource = ImageSource.FromStream(() => new MemoryStream(msT));
                         }
                     }
                 }

@@ -71,6 +71,7 @@ namespace QuaviTix.ViewModels
 							ActionSheetConfig config = new ActionSheetConfig();
 							config.Title = "发现新版本";
 							string temp = string.Format("发布日期：{0}\n发布版本：{1}", releaseDateT, versionNameT);
+							config.SetMessage(temp);
 							config.SetCancel("稍后再说");
 							config.SetDestructive("立即更新", Download);
 							UserDialogs.Instance.ActionSheet(config);

@@ -32,7 +32,7 @@ namespace QuaviTix.ViewModels
             isInitial = true;
             LoadBanner();
 
-            if (Global.SelectedAccount.activated)
+            if (Global.SelectedAccount?.activated == true)
             {
                 LoadData();
             }else{
@@ -79,7 +79,7 @@ namespace QuaviTix.ViewModels
 
         async void LoadData()
         {
-            if (!Global.SelectedAccount.activated) return;
+            if (Global.SelectedAccount?.activated != true) return;
             IsRefreshing = true;
             try
             {
@@ -166,7 +166,7 @@ namespace QuaviTix.ViewModels
         public DelegateCommand<object> DoRefreshCommand =>
             _doRefreshCommand ?? (_doRefreshCommand = new DelegateCommand<object>(x =>
             {
-                if (!Global.SelectedAccount.activated) return;
+                if (Global.SelectedAccount?.activated != true) return;
                 if (IsRefreshing)
                 {
                     Page = 1;
@@ -177,7 +177,7 @@ namespace QuaviTix.ViewModels
         public DelegateCommand<object> ItemAppearingCommand =>
             _itemAppearingCommand ?? (_itemAppearingCommand = new DelegateCommand<object>(x =>
             {
-                if (!Global.SelectedAccount.activated) return;
+                if (Global.SelectedAccount?.activated != true) return;
                 if (!IsRefreshing)
                 {
                     if (x is InteractionVoteModel item)

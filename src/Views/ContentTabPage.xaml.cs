@@ -28,7 +28,7 @@ namespace QuaviTix.Views
             {
                 var title = titles[i];
 
-                var v = new ContentTabView(ids[i], check, i != titles.Length, i != 0);
+                var v = new ContentTabView(ids[i], check, i != titles.Length - 1, i != 0);
                 // Each tab's events are routed back to this page, which owns the tab control and
                 // the view model.
                 v.ItemTapEnventHandler += ItemTapped;

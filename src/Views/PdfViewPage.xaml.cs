@@ -1,10 +1,11 @@
+using Prism.Navigation;
 using Syncfusion.SfPdfViewer.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace QuaviTix.Views
 {
-    public partial class PdfViewPage : ContentPage
+    public partial class PdfViewPage : ContentPage, IDestructible
     {
         public PdfViewPage()
         {
@@ -14,10 +15,16 @@ namespace QuaviTix.Views
 
         protected override bool OnBackButtonPressed()
         {
-            // The document is released only when the back button is pressed, so other ways of
-            // leaving the page keep it loaded.
             pdfViewerControl.Unload();
             return base.OnBackButtonPressed();
+        }
+
+        /// <summary>
+        /// The page is gone, however it was left, so the document is released.
+        /// </summary>
+        public void Destroy()
+        {
+            pdfViewerControl.Unload();
         }
     }
 }

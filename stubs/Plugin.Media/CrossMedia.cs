@@ -6,11 +6,12 @@ using Plugin.Media.Abstractions;
 
 namespace Plugin.Media.Abstractions
 {
-    public class MediaFile
+    public class MediaFile : System.IDisposable
     {
         public MediaFile(string path) { Path = path; }
         public string Path { get; }
         public Stream GetStreamWithImageRotatedForExternalStorage() => File.OpenRead(Path);
+        public void Dispose() { }
     }
 
     public class StoreCameraMediaOptions

@@ -198,6 +198,10 @@ namespace Prism.Navigation
                     Each(child, action);
         }
 
-        static void Destroy(Page page) => (page.BindingContext as IDestructible)?.Destroy();
+        static void Destroy(Page page)
+        {
+            (page as IDestructible)?.Destroy();
+            (page.BindingContext as IDestructible)?.Destroy();
+        }
     }
 }

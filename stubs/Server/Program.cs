@@ -389,7 +389,8 @@ namespace QuaviTix.Server
                 account["photo_front"] = Upload(form["FrontKey"]) ?? Str(account, "photo_front");
                 account["photo_back"] = Upload(form["BackKey"]) ?? Str(account, "photo_back");
                 account["avatar"] = Upload(form["Avatar"]) ?? Str(account, "avatar");
-                account["activated"] = false;
+                if (!string.IsNullOrEmpty(form["Card"]) || Upload(form["FrontKey"]) != null || Upload(form["BackKey"]) != null)
+                    account["activated"] = false; // a new ID number or card photo is reviewed again
                 return Results.Ok();
             });
 

@@ -171,8 +171,11 @@ namespace QuaviTix.Tests
                 phone.Do("back");
                 Thread.Sleep(3000); // Home takes a second channel tap only after more than 2 s.
                 screen = phone.Do("tap " + N(phone.Do("back"), "公示公告"));
-                phone.Do("end " + N(phone.Do("wait 第25号"), "list"));
-                Assert.Contains("第1号", phone.Do("wait 第1号"));
+                var list = N(phone.Do("wait 第25号"), "list");
+                // The end is reached a second time while the next page is still on its way.
+                Handset.Loop.Invoke(() => Handset.Screen.Command("end " + list) + Handset.Screen.Command("end " + list));
+                phone.Do("wait 第1号");
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(phone.Do("show"), "第1号"));
             }
         }
 
@@ -196,6 +199,17 @@ namespace QuaviTix.Tests
                 phone.Do("type " + N(screen, "editor") + " 补偿标准是否包含装修");
                 phone.Do("tap " + N(screen, "toolbar: 提交"));
                 Assert.Contains("toast: 提交成功", phone.Do("wait 访问次数"));
+            }
+            using (var phone = new Phone("zhangsan"))
+            {
+                phone.Do("tap " + N(phone.Do("show"), "国有土地上房屋征收与补偿条例"));
+                var screen = phone.Do("tap " + N(phone.Do("wait 访问次数"), "toolbar: 附件"));
+                phone.Dispose(); // the network is down
+                phone.Do("tap " + N(screen, "plan.pdf"));
+                Assert.Contains("toast: 文件下载失败", screen = phone.Do("wait 文件下载失败"));
+                for (var i = 0; i < 50 && screen.Contains("(loading)"); i++)
+                    screen = phone.Do("show");
+                Assert.DoesNotContain("(loading)", screen);
             }
         }
 
@@ -351,7 +365,14 @@ namespace QuaviTix.Tests
                 var screen = phone.Do("wait 第25号");
                 Assert.DoesNotContain("第5号", screen);
                 phone.Do("end " + N(screen, "list"));
-                Assert.Contains("第1号", phone.Do("wait 第1号"));
+                Assert.Contains("第1号", screen = phone.Do("wait 第1号"));
+                phone.Do("tap " + N(screen, "第1号"));
+                phone.Do("wait 正文");
+                screen = phone.Do("back");
+                for (var i = 0; i < 50 && screen.Contains("第1号"); i++)
+                    screen = phone.Do("show");
+                Assert.DoesNotContain("第1号", screen);
+                Assert.Contains("第6号", screen);
                 phone.Do("tap " + N(screen, "评估公告"));
                 Assert.Contains("示例路东段房屋评估结果公告", phone.Do("wait 示例路东段房屋评估结果公告"));
                 phone.Do("tap " + N(screen, "补偿公告"));
@@ -420,6 +441,9 @@ namespace QuaviTix.Tests
                 phone.Do("tap " + N(screen, "保存"));
                 Assert.Contains("toast: 保存成功", phone.Do("wait toast: 保存"));
                 Assert.Equal("张三丰", (string)phone.Account("zhangsan")["name"]);
+                screen = phone.Do("tap 1");
+                phone.Do("tap " + N(phone.Do("swipe " + N(screen, "carousel 1/4") + " 1"), "补偿结果"));
+                Assert.Contains("第一批补偿结果公示", phone.Do("wait 第一批补偿结果公示"));
             }
             using (var phone = new Phone("lisi"))
             {

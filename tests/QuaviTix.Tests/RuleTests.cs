@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using QuaviTix.Models;
 using QuaviTix.ViewModels;
 using Xunit;
@@ -41,6 +42,21 @@ namespace QuaviTix.Tests
             Assert.True(chosen.Selected);
             Assert.Equal("选房人：赵六,赵七\n房型：A户型\n房屋面积：89.5平方米\n储藏室号：\n储藏室面积：\n车位：", chosen.RoomMessage());
             Assert.False(new RoomInfoModelT { room_no = 102 }.Selected);
+        }
+
+        [Fact]
+        public void AnAttachmentSizeIsShownWhereTheDecimalSeparatorIsAComma()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("591 B", new SiteAttachModel { file_size = 591.5 }.SizeStr);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }
