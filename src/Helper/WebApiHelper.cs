@@ -352,8 +352,8 @@ namespace QuaviTix.Helper
                 var title = "已下载过文件";
                 Device.BeginInvokeOnMainThread(() => Acr.UserDialogs.UserDialogs.Instance.Toast(title));
             }
-            // The path is returned in every case, even after a failed download. Callers must check
-            // that the file exists before opening it.
+            // The path is returned even after a failed download (a failed write throws instead).
+            // Callers must check that the file exists before opening it.
             return filePath;
         }
 
