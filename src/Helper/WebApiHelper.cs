@@ -271,8 +271,7 @@ namespace QuaviTix.Helper
 
         public static async Task<bool> PUTAvatarAsync(string avatar)
         {
-            var uri = $"UserAvatar";
-            var request = new RestRequest(uri, Method.PUT);
+            var request = new RestRequest("UserAvatar", Method.PUT);
             request.AddParameter("ImageData", avatar);
             await Execute(request);
             return true;
@@ -317,14 +316,14 @@ namespace QuaviTix.Helper
             var filePath = DependencyService.Get<IFileHelper>().GetLocalPath("files", saveName);
             if (!System.IO.File.Exists(filePath))
             {
-                var d = await DownloadFileFromUrl(url);
-                if (d != null)
+                var download = await DownloadFileFromUrl(url);
+                if (download != null)
                 {
                     try
                     {
                         using (var stream = System.IO.File.Create(filePath))
-                        using (d.DownloadStream)
-                            d.DownloadStream.CopyTo(stream);
+                        using (download.DownloadStream)
+                            download.DownloadStream.CopyTo(stream);
                     }
                     catch
                     {
@@ -336,21 +335,18 @@ namespace QuaviTix.Helper
                     // them.
                     if (Array.IndexOf(new[] { ".jpg", ".png", ".jpeg" }, extension) >= 0)
                         DependencyService.Get<IFileHelper>().NotifyMediaStore(filePath);
-                    var title = "文件下载成功";
                     // Toasts are posted to the main thread because this continuation may resume on
                     // a worker thread.
-                    Device.BeginInvokeOnMainThread(() => Acr.UserDialogs.UserDialogs.Instance.Toast(title));
+                    Device.BeginInvokeOnMainThread(() => Acr.UserDialogs.UserDialogs.Instance.Toast("文件下载成功"));
                 }
                 else
                 {
-                    var title = "文件下载失败";
-                    Device.BeginInvokeOnMainThread(() => Acr.UserDialogs.UserDialogs.Instance.Toast(title));
+                    Device.BeginInvokeOnMainThread(() => Acr.UserDialogs.UserDialogs.Instance.Toast("文件下载失败"));
                 }
             }
             else
             {
-                var title = "已下载过文件";
-                Device.BeginInvokeOnMainThread(() => Acr.UserDialogs.UserDialogs.Instance.Toast(title));
+                Device.BeginInvokeOnMainThread(() => Acr.UserDialogs.UserDialogs.Instance.Toast("已下载过文件"));
             }
             // The path is returned even after a failed download (a failed write throws instead).
             // Callers must check that the file exists before opening it.

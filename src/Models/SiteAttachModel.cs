@@ -14,12 +14,12 @@ namespace QuaviTix.Models
         {
             get
             {
-                string t = file_size.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                string x = t;
-                if (t != null && t .Contains("."))
-                    x = t.Substring(0, t.IndexOf('.'));
-                long l = long.Parse(x);
-                _sizeStr =QuaviTix.Helper.BaseHelper.ToFileSize(l);
+                string size = file_size.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                string whole = size;
+                if (size != null && size.Contains("."))
+                    whole = size.Substring(0, size.IndexOf('.'));
+                long bytes = long.Parse(whole);
+                _sizeStr =QuaviTix.Helper.BaseHelper.ToFileSize(bytes);
                 return _sizeStr;
             }
             set { SetProperty(ref _sizeStr, value); }

@@ -74,7 +74,7 @@ namespace QuaviTix.ViewModels
                     config.Message = text;
                     config.SetMessage(text);
                     config.SetCancel("不绑定", null, null);
-                    config.SetDestructive("去绑定", new Action(GoBind), null);
+                    config.SetDestructive("去绑定", GoBind, null);
                     UserDialogs.Instance.ActionSheet(config);
                 }
             }

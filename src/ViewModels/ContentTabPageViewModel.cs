@@ -30,10 +30,10 @@ namespace QuaviTix.ViewModels
             // does not add the banners again.
             if (parameters.ContainsKey("title")) {
                 LoadBanner();
-                var title = (String)parameters.GetValue<string>("title");
+                var title = parameters.GetValue<string>("title");
                 // "check" is read unguarded whenever "title" is present, so callers must pass
                 // both.
-                var check = (bool)parameters.GetValue<bool>("check");
+                var check = parameters.GetValue<bool>("check");
                 Title = title;
                 if (check)
                 {
@@ -66,7 +66,7 @@ namespace QuaviTix.ViewModels
                             cfg.Message = msg;
                             cfg.SetMessage(msg);
                             // Cancel has no action; only "去绑定" moves on to the profile editor.
-                            cfg.SetCancel("不绑定",null , (string)null);
+                            cfg.SetCancel("不绑定",null , null);
                             cfg.SetDestructive("去绑定", GoBind);
                             UserDialogs.Instance.ActionSheet(cfg);
                         }

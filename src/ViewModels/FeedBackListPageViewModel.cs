@@ -159,14 +159,14 @@ namespace QuaviTix.ViewModels
                     {
                         if (!_isRefreshing1)
                         {
-                            var outItem = x as SiteFeedbackModel;
+                            var item = x as SiteFeedbackModel;
                             // A count that is a multiple of 20 is taken to mean the last page was
                             // full, so more may exist; any other count ends paging.
                             if (Items1 != null && Items1.Count != 0 && Items1.Count % 20 == 0)
                             {
-                                SiteFeedbackModel muLast = Items1.ElementAt(Items1.Count - 1);
+                                SiteFeedbackModel last = Items1.ElementAt(Items1.Count - 1);
                                 // Loads more only when the appearing row is the last one held.
-                                if (muLast.Equals(outItem))
+                                if (last.Equals(item))
                                 {
                                     // Example: 40 rows held gives 40 / 20 + 1 = 3, the next page
                                     // to fetch.
@@ -268,13 +268,13 @@ namespace QuaviTix.ViewModels
                     {
                         if (!_isRefreshing2)
                         {
-                            var outItem = x as CommentModel;
+                            var item = x as CommentModel;
                             // Same full-page test as list 1; a last page of exactly 20 rows costs
                             // one more request that returns nothing.
                             if (Items2 != null && Items2.Count != 0 && Items2.Count % 20 == 0)
                             {
-                                CommentModel muLast = Items2.ElementAt(Items2.Count - 1);
-                                if (muLast.Equals(outItem))
+                                CommentModel last = Items2.ElementAt(Items2.Count - 1);
+                                if (last.Equals(item))
                                 {
                                     // Example: 20 rows held gives page 2.
                                     Page2 = Items2.Count / 20 + 1;

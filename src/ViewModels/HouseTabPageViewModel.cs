@@ -183,8 +183,6 @@ namespace QuaviTix.ViewModels
                 {
                     IsBusy = true;
 
-                    var current = Items.ElementAt(Items.Count - 1);
-
                     Page = (Items.Count / 20) + 1;
 
                     await LoadData();

@@ -41,13 +41,13 @@ namespace QuaviTix.ViewModels
                     captchaModel = result;
                     if (result.ms != null)
                     {
-                        byte[] msT = BaseHelper.Base64Decode(result.ms);
-                        if (msT != null)
+                        byte[] image = BaseHelper.Base64Decode(result.ms);
+                        if (image != null)
                         {
                             // The source is written to the field to skip the setter's
                             // notification. The single RaisePropertyChanged below covers both
                             // success and failure.
-                            _codeSource = ImageSource.FromStream(() => new MemoryStream(msT));
+                            _codeSource = ImageSource.FromStream(() => new MemoryStream(image));
                         }
                     }
                 }
@@ -152,7 +152,7 @@ namespace QuaviTix.ViewModels
                     if (result.isbase)
                         await NavigationService.NavigateAsync("/NavigationPage/TabPage", null, true);
                     else
-                        await NavigationService.NavigateAsync($"{nameof(RegisterChoose)}");
+                        await NavigationService.NavigateAsync(nameof(RegisterChoose));
                 }
                 else
                 {

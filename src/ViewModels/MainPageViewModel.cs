@@ -370,9 +370,7 @@ namespace QuaviTix.ViewModels
         private bool CheckClick()
         {
             var current = BaseHelper.GetTimeStamp();
-            double d = current - oldStamp;
-
-            if (d > 2)
+            if (current - oldStamp > 2)
             {
                 oldStamp = current;
                 return true;

@@ -99,14 +99,14 @@ namespace QuaviTix.ViewModels
         {
             // Visibility is derived from whether the photo path is null, so the backing field and
             // setter have no effect on what is read.
-            get { return _card1 == null ? true : false; }
+            get { return _card1 == null; }
             set { SetProperty(ref _card1Visible, value); }
         }
 
         private bool _card2Visible;
         public bool Card2Visible
         {
-            get { return _card2 == null ? true : false; }
+            get { return _card2 == null; }
             set { SetProperty(ref _card2Visible, value); }
         }
 
@@ -454,9 +454,9 @@ namespace QuaviTix.ViewModels
         {
             if (Avatar == null) return;
 
-            string extention = Path.GetExtension(Avatar);
+            string extension = Path.GetExtension(Avatar);
 
-            string md5ImgKey = MD5Helper.GetMd5String(Avatar) + extention;
+            string md5ImgKey = MD5Helper.GetMd5String(Avatar) + extension;
             string filePath = DependencyService.Get<IFileHelper>().GetLocalPath("images", md5ImgKey);
 
             if (!File.Exists(filePath))

@@ -113,8 +113,8 @@ namespace QuaviTix.ViewModels
                 var model = x as SignModel;
                 if (Items != null && Items.Count != 0 && Items.Count % 20 == 0)
                 {
-                    var first = Items.ElementAt(Items.Count - 1);
-                    if (first.Equals(model))
+                    var last = Items.ElementAt(Items.Count - 1);
+                    if (last.Equals(model))
                     {
                         Page = (Items.Count / 20) + 1;
                         LoadData();

@@ -52,11 +52,11 @@ namespace QuaviTix.ViewModels
                     captchaModel = result;
                     if(result.ms!=null)
                     {
-                        var msT = BaseHelper.Base64Decode(result.ms);
-                        if(msT!=null)
+                        var image = BaseHelper.Base64Decode(result.ms);
+                        if(image!=null)
                         {
                             _codeSource = ImageSource.FromStream(() => {
-                                return new MemoryStream(msT);
+                                return new MemoryStream(image);
                             });
                         }
                     }

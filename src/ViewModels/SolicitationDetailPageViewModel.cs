@@ -135,12 +135,12 @@ namespace QuaviTix.ViewModels
                     captchaModel = result;
                     if (result.ms != null)
                     {
-                        byte[] msT = BaseHelper.Base64Decode(result.ms);
-                        if (msT != null)
+                        byte[] image = BaseHelper.Base64Decode(result.ms);
+                        if (image != null)
                         {
                             // The lambda gives a new MemoryStream each time the image source reads
                             // it, so a second read shows the whole image again.
-                            _codeSource = ImageSource.FromStream(() => new MemoryStream(msT));
+                            _codeSource = ImageSource.FromStream(() => new MemoryStream(image));
                         }
                     }
                 }

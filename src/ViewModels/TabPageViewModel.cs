@@ -27,8 +27,7 @@ namespace QuaviTix.ViewModels
             : base(navigationService)
         {
             try { 
-                var _info = DependencyService.Get<ICommonHelper>();
-                currentVersionName = _info.GetVersionName();
+                currentVersionName = DependencyService.Get<ICommonHelper>().GetVersionName();
             }
             catch(Exception e)
             {
@@ -70,8 +69,8 @@ namespace QuaviTix.ViewModels
 						{
 							ActionSheetConfig config = new ActionSheetConfig();
 							config.Title = "发现新版本";
-							string temp = string.Format("发布日期：{0}\n发布版本：{1}", releaseDateT, versionNameT);
-							config.SetMessage(temp);
+							string message = string.Format("发布日期：{0}\n发布版本：{1}", releaseDateT, versionNameT);
+							config.SetMessage(message);
 							config.SetCancel("稍后再说");
 							config.SetDestructive("立即更新", Download);
 							UserDialogs.Instance.ActionSheet(config);

@@ -182,10 +182,10 @@ namespace QuaviTix.ViewModels
                 {
                     if (x is InteractionVoteModel item)
                     {
-                        int offset = 20;
-                        if (Items != null && Items.Count != 0 && Items.Count % offset == 0 && Items.ElementAt(Items.Count - 1).Equals(item))
+                        int pageSize = 20;
+                        if (Items != null && Items.Count != 0 && Items.Count % pageSize == 0 && Items.ElementAt(Items.Count - 1).Equals(item))
                         {
-                            Page = Items.Count / offset + 1;
+                            Page = Items.Count / pageSize + 1;
                             LoadData();
                         }
                     }

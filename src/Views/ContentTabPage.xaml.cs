@@ -20,22 +20,20 @@ namespace QuaviTix.Views
             var ids = Global.CurrentChannelIds;
             var check = Global.CurrentCheck;
 
-            var haederCount = Global.VisibleHeaderCount;
-
             // One tab is built per channel name, in order, so ids must hold at least as many
             // entries as titles and ids[i] must match titles[i].
             for (var i = 0; i < titles.Length; i++)
             {
                 var title = titles[i];
 
-                var v = new ContentTabView(ids[i], check, i != titles.Length - 1, i != 0);
+                var channelView = new ContentTabView(ids[i], check, i != titles.Length - 1, i != 0);
                 // Each tab's events are routed back to this page, which owns the tab control and
                 // the view model.
-                v.ItemTapEnventHandler += ItemTapped;
-                v.NextTappedEventHandler += NextTapped;
-                v.PrevTappedEventHandler += PrevTapped;
+                channelView.ItemTapEnventHandler += ItemTapped;
+                channelView.NextTappedEventHandler += NextTapped;
+                channelView.PrevTappedEventHandler += PrevTapped;
 
-                TabItem item = new TabItem(title, v);
+                TabItem item = new TabItem(title, channelView);
                 tabView.ItemSource.Add(item);
             }
         }

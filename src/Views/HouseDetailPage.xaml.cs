@@ -54,8 +54,8 @@ namespace QuaviTix.Views
             // The popup is pushed on the main thread because the event may be raised elsewhere.
             Device.BeginInvokeOnMainThread(async () =>
             {
-                PreViewImg chatImage = new PreViewImg(args.Images, args.Index);
-                await Rg.Plugins.Popup.Extensions.NavigationExtension.PushPopupAsync(Navigation, chatImage);//打开
+                PreViewImg preview = new PreViewImg(args.Images, args.Index);
+                await Rg.Plugins.Popup.Extensions.NavigationExtension.PushPopupAsync(Navigation, preview);//打开
             });
         }
     }

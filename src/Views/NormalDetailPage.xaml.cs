@@ -48,8 +48,8 @@ namespace QuaviTix.Views
             Device.BeginInvokeOnMainThread(async () =>
             {
                 //跳转图片预览页面
-                var chatImage = new PreViewImg(args.Images, args.Index);
-                await Navigation.PushPopupAsync(chatImage);
+                var preview = new PreViewImg(args.Images, args.Index);
+                await Navigation.PushPopupAsync(preview);
             });
         }
 

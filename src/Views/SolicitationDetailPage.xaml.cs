@@ -85,8 +85,8 @@ namespace QuaviTix.Views
         {
             Device.BeginInvokeOnMainThread(async () =>
             {
-                var chatImage = new PreViewImg(args.Images, args.Index);
-                await Navigation.PushPopupAsync(chatImage);
+                var preview = new PreViewImg(args.Images, args.Index);
+                await Navigation.PushPopupAsync(preview);
             });
         }
         private async void Fwcontent_OnContentLoaded(object sender, EventArgs e)
