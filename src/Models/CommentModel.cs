@@ -19,13 +19,13 @@ namespace QuaviTix.Models
         public string reply_name { get; set; }
 
         private string _createDateStr;
-        public string CreateDateStr { get { var createDate = Helper.BaseHelper.Ten2Date(create_date);var createDateStr = createDate.ToString("yyyy-MM-dd HH:mm"); _createDateStr = createDateStr; return _createDateStr;  } set { SetProperty(ref _createDateStr, value); } }
+        public string CreateDateStr { get { _createDateStr = Helper.BaseHelper.Ten2Date(create_date).ToString("yyyy-MM-dd HH:mm"); return _createDateStr; } set { SetProperty(ref _createDateStr, value); } }
 
         private string _replyDateStr;
         /// <summary>
         /// reply_date is formatted even when no reply exists, so a zero value is still turned into
         /// a date.
         /// </summary>
-        public string ReplyDateStr { get { var replyDate = Helper.BaseHelper.Ten2Date(reply_date);var replyDateStr = replyDate.ToString("yyyy-MM-dd HH:mm"); _replyDateStr = replyDateStr; return _replyDateStr;  } set { SetProperty(ref _replyDateStr, value); } }
+        public string ReplyDateStr { get { _replyDateStr = Helper.BaseHelper.Ten2Date(reply_date).ToString("yyyy-MM-dd HH:mm"); return _replyDateStr; } set { SetProperty(ref _replyDateStr, value); } }
     }
 }

@@ -23,12 +23,12 @@ namespace QuaviTix.Models
         /// A new HtmlWebViewSource is returned on every get, so the setter's value is never read
         /// back.
         /// </summary>
-        public HtmlWebViewSource DescHtmlSource { get { var htmlSource = Helper.BaseHelper.GetWebViewData(desc); var descHtmlSource = new HtmlWebViewSource();descHtmlSource.Html = htmlSource; return descHtmlSource; } set { SetProperty(ref _descHtmlSource, value); } }
+        public HtmlWebViewSource DescHtmlSource { get { return new HtmlWebViewSource { Html = Helper.BaseHelper.GetWebViewData(desc) }; } set { SetProperty(ref _descHtmlSource, value); } }
 
         private HtmlWebViewSource _env_descHtmlSource;
         /// <summary>
         /// Same pattern as DescHtmlSource, built from env_desc.
         /// </summary>
-        public HtmlWebViewSource Env_descHtmlSource { get { var htmlSource = Helper.BaseHelper.GetWebViewData(env_desc); var envDescHtmlSource = new HtmlWebViewSource();envDescHtmlSource.Html = htmlSource; return envDescHtmlSource; } set { SetProperty(ref _env_descHtmlSource, value); } }
+        public HtmlWebViewSource Env_descHtmlSource { get { return new HtmlWebViewSource { Html = Helper.BaseHelper.GetWebViewData(env_desc) }; } set { SetProperty(ref _env_descHtmlSource, value); } }
     }
 }

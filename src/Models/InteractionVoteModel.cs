@@ -19,7 +19,7 @@ namespace QuaviTix.Models
         /// The backing field keeps only the date text; the label is added just in the returned
         /// value.
         /// </summary>
-        public string StartDateStr { get { var startDate = Helper.BaseHelper.Ten2Date(startdate); _startDateStr = startDate.ToString("yyyy-MM-dd HH:mm"); return string.Format("开始时间：{0}",_startDateStr); } set { SetProperty(ref _startDateStr, value); } }
+        public string StartDateStr { get { _startDateStr = Helper.BaseHelper.Ten2Date(startdate).ToString("yyyy-MM-dd HH:mm"); return string.Format("开始时间：{0}",_startDateStr); } set { SetProperty(ref _startDateStr, value); } }
 
         public long overdate { get; set; }
 
@@ -27,6 +27,6 @@ namespace QuaviTix.Models
         /// <summary>
         /// Same as StartDateStr, built from overdate with the end label.
         /// </summary>
-        public string EndDateStr { get { var endDate = Helper.BaseHelper.Ten2Date(overdate); _endDateStr = endDate.ToString("yyyy-MM-dd HH:mm"); return string.Format("结束时间：{0}", _endDateStr); } set { SetProperty(ref _endDateStr, value); } }
+        public string EndDateStr { get { _endDateStr = Helper.BaseHelper.Ten2Date(overdate).ToString("yyyy-MM-dd HH:mm"); return string.Format("结束时间：{0}", _endDateStr); } set { SetProperty(ref _endDateStr, value); } }
     }
 }

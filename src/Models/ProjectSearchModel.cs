@@ -21,10 +21,7 @@ namespace QuaviTix.Models
         {
             get
             {
-                var releaseDate = Helper.BaseHelper.Ten2Date(release_date);
-                // The format call adds nothing around the date; the result is just "yyyy-MM-dd
-                // HH:mm".
-                _releaseDateStr = string.Format("{0}", releaseDate.ToString("yyyy-MM-dd HH:mm"));
+                _releaseDateStr = Helper.BaseHelper.Ten2Date(release_date).ToString("yyyy-MM-dd HH:mm");
                 return _releaseDateStr;
             }
             set { SetProperty(ref _releaseDateStr, value); }

@@ -24,13 +24,13 @@ namespace QuaviTix.Models
         public string name { get; set; }
 
         private string _dateStr;
-        public string DateStr { get { var crtDate = Helper.BaseHelper.Ten2Date(create_date);var dateStr = crtDate.ToString("yyyy-MM-dd HH:mm"); return string.Format("反馈时间：{0}", dateStr); } set { SetProperty(ref _dateStr, value); } }
+        public string DateStr { get { return string.Format("反馈时间：{0}", Helper.BaseHelper.Ten2Date(create_date).ToString("yyyy-MM-dd HH:mm")); } set { SetProperty(ref _dateStr, value); } }
 
         private string _nameStr;
         /// <summary>
         /// Names longer than one character keep only the first character plus "**", e.g. "张三" gives
         /// "张**"; one-character, empty or null names are returned as they are.
         /// </summary>
-        public string NameStr { get { if (!string.IsNullOrEmpty(name) && name.Length > 1) { var nameFirst = name.Substring(0, 1); _nameStr = string.Format("{0}**", nameFirst); } else { _nameStr = name; }; return _nameStr; } set { SetProperty(ref _nameStr, value); } }
+        public string NameStr { get { if (!string.IsNullOrEmpty(name) && name.Length > 1) { _nameStr = string.Format("{0}**", name.Substring(0, 1)); } else { _nameStr = name; } return _nameStr; } set { SetProperty(ref _nameStr, value); } }
     }
 }

@@ -20,7 +20,7 @@ namespace QuaviTix.Models
         /// <summary>
         /// A missing create_date shows "未知" after the label rather than an empty date.
         /// </summary>
-        public string DateStr { get { if (create_date.HasValue) { var crtDate = Helper.BaseHelper.Ten2Date(create_date.Value); var dateStr = crtDate.ToString("yyyy-MM-dd HH:mm"); return string.Format("反馈时间：{0}",dateStr); } else return "反馈时间：未知"; } set { SetProperty(ref _dateStr, value); } }
+        public string DateStr { get { if (create_date.HasValue) { return string.Format("反馈时间：{0}", Helper.BaseHelper.Ten2Date(create_date.Value).ToString("yyyy-MM-dd HH:mm")); } else return "反馈时间：未知"; } set { SetProperty(ref _dateStr, value); } }
 
         private string _replyDateStr;
 
@@ -35,8 +35,7 @@ namespace QuaviTix.Models
                 // null until something assigns it.
                 if (reply_date.HasValue)
                 {
-                    var replyDateStr = Helper.BaseHelper.Ten2Date(reply_date.Value);
-                    _replyDateStr = replyDateStr.ToString("yyyy-MM-dd HH:mm");
+                    _replyDateStr = Helper.BaseHelper.Ten2Date(reply_date.Value).ToString("yyyy-MM-dd HH:mm");
                     return _replyDateStr;
                 }
                 else

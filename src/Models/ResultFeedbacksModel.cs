@@ -27,6 +27,6 @@ namespace QuaviTix.Models
         /// <summary>
         /// A missing create_date yields an empty string instead of a date.
         /// </summary>
-        public string DateStr { get { if (create_date.HasValue) { var crtDate = Helper.BaseHelper.Ten2Date(create_date.Value); var dateStr = crtDate.ToString("yyyy-MM-dd HH:mm"); return dateStr; } else return ""; } set { SetProperty(ref _dateStr, value); } }
+        public string DateStr { get { if (create_date.HasValue) { return Helper.BaseHelper.Ten2Date(create_date.Value).ToString("yyyy-MM-dd HH:mm"); } else return ""; } set { SetProperty(ref _dateStr, value); } }
     }
 }

@@ -32,6 +32,6 @@ namespace QuaviTix.Models
         /// <summary>
         /// Formats to minute precision, e.g. "2020-05-01 09:30".
         /// </summary>
-        public string DateSimpleStr { get { var date = Helper.BaseHelper.Ten2Date(release_date); var str = date.ToString("yyyy-MM-dd HH:mm"); return str; } set { SetProperty(ref _dateSimpleStr, value); } }
+        public string DateSimpleStr { get { return Helper.BaseHelper.Ten2Date(release_date).ToString("yyyy-MM-dd HH:mm"); } set { SetProperty(ref _dateSimpleStr, value); } }
     }
 }

@@ -31,7 +31,7 @@ namespace QuaviTix.Models
         /// <summary>
         /// Shows only the day part of both ends, e.g. "签约时间：2020-05-01 至 2020-06-30".
         /// </summary>
-        public string SignDateStr { get { var startDate = Helper.BaseHelper.Ten2Date(start_date);var endDate = Helper.BaseHelper.Ten2Date(end_date);var startDateStr = startDate.ToString("yyyy-MM-dd");var endDateStr = endDate.ToString("yyyy-MM-dd");_signDateStr = string.Format("签约时间：{0} 至 {1}",startDateStr,endDateStr); return _signDateStr; } set { SetProperty(ref _signDateStr, value); } }
+        public string SignDateStr { get { _signDateStr = string.Format("签约时间：{0} 至 {1}", Helper.BaseHelper.Ten2Date(start_date).ToString("yyyy-MM-dd"), Helper.BaseHelper.Ten2Date(end_date).ToString("yyyy-MM-dd")); return _signDateStr; } set { SetProperty(ref _signDateStr, value); } }
 
         private string _signProgressStr;
         /// <summary>
